@@ -1,0 +1,59 @@
+/*
+ * Base class for behaviours on a weapon model. It finds the owning MonsterHunterController through
+ * the parent CharacterModel's body. Once the controller is found, it calls the subclass hook
+ * MyFixedUpdate on every physics tick.
+ */
+using MonsterHunter.Content.Weapons;
+using MonsterHunter.Content.Weapons.Greatsword;
+using RoR2;
+using UnityEngine;
+
+namespace MonsterHunter.Content.Components.WeaponBehavior
+{
+    public class BaseWeaponBehavior : MonoBehaviour
+    {
+        /// <summary>
+        /// Defaults to the IronGreatsword weapon's definition, and subclasses override it with
+        /// their own.
+        /// </summary>
+        public virtual WeaponDef weaponDef { get => BaseWeapon<IronGreatsword>.instance.weaponDef; }
+        protected MonsterHunterController monsterHunter;
+        protected ChildLocator childLocator;
+        private void Awake()
+        {
+            this.childLocator = base.GetComponent<ChildLocator>();
+            GetController();
+        }
+
+
+        protected void GetController()
+        {
+            if (!monsterHunter)
+            {
+                CharacterModel x = base.GetComponentInParent<CharacterModel>();
+                if (x)
+                {
+                    CharacterBody y = x.body;
+                    if (y)
+                    {
+                        this.monsterHunter = y.GetComponent<MonsterHunterController>();
+                    }
+                }
+            }
+        }
+
+        private void FixedUpdate()
+        {
+            // Until the controller is found, each tick only retries the lookup. MyFixedUpdate
+            // first runs on the tick after the lookup succeeds.
+            if (!monsterHunter) GetController();
+            else MyFixedUpdate();
+        }
+
+
+        protected virtual void MyFixedUpdate()
+        {
+                
+        }
+    }
+}
