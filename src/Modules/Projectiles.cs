@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.AddressableAssets;
 using HG;
 using MonsterHunter.SkillStates;
-using MonsterHunter.Survivors.RobMonsterHunter;
+using MonsterHunter.Content.Survivors;
 using RoR2.Projectile;
 using MonsterHunter.Content.Components;
 

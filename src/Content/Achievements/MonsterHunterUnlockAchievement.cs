@@ -10,7 +10,7 @@ using RoR2;
 using RoR2.Achievements;
 using UnityEngine;
 using MonsterHunter.Modules;
-using static MonsterHunter.Modules.LoadoutAPI;
+using static R2API.LoadoutAPI;
 using static RoR2.ColorCatalog;
 using LogType = UnityEngine.LogType;
 

@@ -3,7 +3,7 @@
  * item. It carries the body's network id and the item index as an Int32.
  */
 using MonsterHunter.Content.Components.UI;
-using MonsterHunter.Content.Items.Monster_Parts;
+using MonsterHunter.Content.MonsterParts;
 using R2API.Networking.Interfaces;
 using RoR2;
 using System;

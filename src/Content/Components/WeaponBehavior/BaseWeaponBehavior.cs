@@ -5,6 +5,7 @@
  */
 using MonsterHunter.Content.Weapons;
 using MonsterHunter.Content.Weapons.Greatsword;
+using MonsterHunter.Content.Greatswords;
 using RoR2;
 using UnityEngine;
 

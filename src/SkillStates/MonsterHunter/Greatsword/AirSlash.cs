@@ -12,10 +12,10 @@ using UnityEngine;
 using RoR2;
 using EntityStates;
 using static MonsterHunter.Modules.MonsterHunterAssets;
-using static MonsterHunter.Modules.MonsterHunterStates;
+using static MonsterHunter.Modules.States;
 using MonsterHunter.Modules;
-using static MonsterHunter.Survivors.MonsterHunterSurvivor;
-using MonsterHunter.SkillStates.MonsterHunter.HunterSkills;
+using static MonsterHunter.Content.Survivors.MonsterHunter;
+using MonsterHunter.SkillStates.MonsterHunter.Skill;
 using static UnityEngine.UI.GridLayoutGroup;
 namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
 {

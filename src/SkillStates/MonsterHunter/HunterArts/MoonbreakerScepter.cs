@@ -14,10 +14,9 @@ using RoR2;
 using EntityStates;
 using static MonsterHunter.Modules.MonsterHunterAssets;
 using MonsterHunter.Modules;
-using static MonsterHunter.Survivors.MonsterHunterSurvivor;
+using static MonsterHunter.Content.Survivors.MonsterHunter;
 using EntityStates.AI.Walker;
 using RoR2.UI;
-using Unity;
 using RoR2.Skills;
 using RoR2.Projectile;
 using MonsterHunter.Content;
@@ -26,7 +25,7 @@ using R2API.Networking.Interfaces;
 using UnityEngine.Networking;
 using TMPro;
 using MonsterHunter.Content.Components;
-using MonsterHunter.SkillStates.MonsterHunter.HunterSkills.Misc;
+using MonsterHunter.SkillStates.MonsterHunter.Skill;
 using EntityStates.Commando.CommandoWeapon;
 
 namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
