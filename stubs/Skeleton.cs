@@ -1,8 +1,9 @@
 // TEMP skeleton
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
-namespace UnityEngine.Networking { public class NetworkBehaviour : MonoBehaviour {} public class NetworkIdentity : MonoBehaviour {} public struct NetworkInstanceId {} public class NetworkWriter {} public class NetworkReader {} public class SyncVarAttribute : Attribute {} public class ServerAttribute : Attribute {} public class CommandAttribute : Attribute {} public static class NetworkServer {} }
+namespace UnityEngine.Networking { public class NetworkBehaviour : MonoBehaviour { public uint syncVarDirtyBits { get; private set; } public void SetDirtyBit(uint bits) => syncVarDirtyBits |= bits; protected void SetSyncVar<T>(T value, ref T fieldValue, uint dirtyBit) { fieldValue = value; SetDirtyBit(dirtyBit); } public virtual bool OnSerialize(NetworkWriter writer, bool initialState) => false; public virtual void OnDeserialize(NetworkReader reader, bool initialState) { } public virtual void PreStartClient() { } public virtual int GetNetworkChannel() => 0; public bool isServer => NetworkServer.active; public bool hasAuthority => Util(); bool Util() { var id = GetComponent<NetworkIdentity>(); return !id || id.hasAuthority; } public NetworkInstanceId netId => GetComponent<NetworkIdentity>().netId; } public class NetworkIdentity : MonoBehaviour { public bool hasAuthority = true; public NetworkInstanceId netId; } public struct NetworkInstanceId { public uint Value; } public class NetworkWriter {} public class NetworkReader {} public class SyncVarAttribute : Attribute {} public class ServerAttribute : Attribute {} public class CommandAttribute : Attribute {} public static class NetworkServer { public static bool active = true; static readonly List<GameObject> spawned = new List<GameObject>(); public static void Spawn(GameObject o) { spawned.Add(o); o.GetComponent<NetworkIdentity>().netId = new NetworkInstanceId { Value = (uint)spawned.Count }; } public static GameObject FindLocalObject(NetworkInstanceId id) => spawned.Find(o => o && o.GetComponent<NetworkIdentity>().netId.Value == id.Value); public static void Destroy(GameObject o) { spawned.Remove(o); Object.Destroy(o); } } }
 namespace UnityEngine.AddressableAssets { public static class Addressables {} }
 namespace UnityEngine.UI { public class Image : MonoBehaviour {} public class GridLayoutGroup : MonoBehaviour {} }
 namespace UnityEngine.Events { public class UnityEvent {} }
@@ -13,7 +14,7 @@ namespace BepInEx { public class BaseUnityPlugin : MonoBehaviour {} public class
 namespace BepInEx.Configuration { public class ConfigFile {} public class ConfigEntry<T> {} public struct KeyboardShortcut {} }
 namespace BepInEx.Logging { public class ManualLogSource {} }
 namespace BepInEx.Bootstrap { public static class Chainloader {} }
-namespace HG { public struct ReadOnlyArray<T> {} }
+namespace HG { public struct ReadOnlyArray<T> { readonly T[] items; public ReadOnlyArray(T[] items) { this.items = items; } public int Length => items.Length; public T this[int i] => items[i]; } }
 namespace HG.Reflection { public class SearchableAttribute : Attribute {} }
 namespace HG.BlendableTypes { }
 namespace KinematicCharacterController { public class KinematicCharacterMotor : MonoBehaviour {} }
@@ -25,7 +26,6 @@ namespace R2API { public static class PrefabAPI {} public static class LanguageA
 namespace R2API.Networking { public static class NetworkingAPI {} public enum NetworkDestination { Clients=1, Server=2 } }
 namespace R2API.Networking.Interfaces { public interface ISerializableObject {} public interface INetMessage : ISerializableObject {} }
 namespace R2API.Utils { public enum CompatibilityLevel { NoNeedForSync, EveryoneMustHaveMod } public enum VersionStrictness { DifferentModVersionsAreOk, EveryoneNeedSameModVersion } public class NetworkCompatibility : Attribute { public NetworkCompatibility(CompatibilityLevel a, VersionStrictness b){} } }
-namespace EntityStates { public class EntityState {} public class BaseState : EntityState { public struct HitStopCachedState {} } public class BaseSkillState : BaseState {} public class GenericCharacterMain : BaseState {} public class GenericCharacterDeath : BaseState {} public class Idle : EntityState {} public enum InterruptPriority { Any, Skill, PrioritySkill, Pain, Stun, Frozen, Vehicle, Death } public struct SerializableEntityStateType {} }
 namespace EntityStates.Croco { public class BaseLeap : BaseState {} }
 namespace EntityStates.Commando { public class SlideState : BaseState {} }
 namespace EntityStates.Commando.CommandoWeapon { }
@@ -33,24 +33,24 @@ namespace EntityStates.LemurianBruiserMonster { }
 namespace EntityStates.Jellyfish.Weapon { }
 namespace EntityStates.AI.Walker { }
 namespace RoR2 {
- public class ItemDef : ScriptableObject {} public class CharacterBody : MonoBehaviour {} public class UserProfile {} public class OverlapAttack { public struct OverlapInfo {} } public class CharacterModel : MonoBehaviour { public struct RendererInfo {} } public class ChildLocator : MonoBehaviour {} public enum BodyIndex { None = -1 }
+ public class ItemDef : ScriptableObject {} public class UserProfile {} public class OverlapAttack { public struct OverlapInfo {} } public class CharacterModel : MonoBehaviour { public struct RendererInfo {} } public enum BodyIndex { None = -1 }
  public class NetworkSoundEventDef : ScriptableObject {} public class UnlockableDef : ScriptableObject {} public class SkinDef : ScriptableObject {} public class Interactor : MonoBehaviour {} public class HurtBox : MonoBehaviour {} public class CameraTargetParams : MonoBehaviour { public struct CameraParamsOverrideHandle {} } public class BodyModelSkinController {} public static class ColorCatalog {} public static class BuffCatalog {} public class BulletAttack {} public class CharacterCameraParams : ScriptableObject {} public struct CharacterCameraParamsData {}
- public class HealthComponent : MonoBehaviour {} public enum DifficultyIndex { Invalid = -1, Easy, Normal, Hard } public class DamageReport {} public class DamageInfo {} public class ConCommandAttribute : Attribute { public string commandName, helpText; public ConVarFlags flags; } public struct ConCommandArgs {} public enum ConVarFlags { None = 0 } public class BuffDef : ScriptableObject {}
+ public class HealthComponent : MonoBehaviour {} public enum DifficultyIndex { Invalid = -1, Easy, Normal, Hard, Eclipse1 } public class DamageReport {} public class DamageInfo {} public class ConCommandAttribute : Attribute { public string commandName, helpText; public ConVarFlags flags; } public struct ConCommandArgs {} public enum ConVarFlags { None = 0 } public class BuffDef : ScriptableObject { public Color buffColor; public bool canStack, isDebuff, isHidden; public EliteDef eliteDef; public Sprite iconSprite; public BuffIndex buffIndex; } public class EliteDef : ScriptableObject {} public enum BuffIndex { None = -1 }
  public interface IOnDamageDealtServerReceiver {} public interface IOnIncomingDamageServerReceiver {} public interface IInteractable {} public interface IDisplayNameProvider {} public enum Interactability { Disabled, ConditionsNotMet, Available }
- public class WeightedSelection<T> {} public class MusicTrackOverride : MonoBehaviour {} public class ModelSkinController : MonoBehaviour {} public class LocalUser {} public enum ItemIndex { None = -1 } public class Inventory : MonoBehaviour {} public class InitDuringStartupPhaseAttribute : Attribute {} public class EffectDef {} public class CharacterDirection : MonoBehaviour {} public class MeleeWeaponTrail : MonoBehaviour {}
+ public class WeightedSelection<T> {} public class MusicTrackOverride : MonoBehaviour {} public class ModelSkinController : MonoBehaviour {} public class LocalUser {} public enum ItemIndex { None = -1 } public class Inventory : MonoBehaviour {} public class InitDuringStartupPhaseAttribute : Attribute {} public class EffectDef {} public class MeleeWeaponTrail : MonoBehaviour {}
  public class EntityStateConfiguration : ScriptableObject {} public class CompilableCommentAttribute : Attribute { public CompilableCommentAttribute(string c){} }
 }
 namespace RoR2.Skills { public class SkillDef : ScriptableObject {} public class SteppedSkillDef : SkillDef { public interface IStepSetter {} } public class SkillFamily : ScriptableObject {} public enum SkillSlot { None = -1, Primary, Secondary, Utility, Special } }
 namespace RoR2 { public class GenericSkill : MonoBehaviour {} public class SkillLocator : MonoBehaviour {} }
-namespace RoR2.ContentManagement { public class ReadOnlyContentPack {} public static class ContentManager {} }
+
 namespace RoR2.ConVar { }
 namespace RoR2.UI { public class HUD : MonoBehaviour {} public class CrosshairController : MonoBehaviour {} public class MoneyText : MonoBehaviour {} public class TooltipProvider : MonoBehaviour {} }
-namespace RoR2.Orbs { public class Orb {} }
+
 namespace RoR2.Projectile { }
 namespace RoR2.Audio { }
 namespace RoR2.Networking { }
 namespace RoR2.ExpansionManagement { }
-namespace RoR2.Achievements { public class BaseAchievement {} public class RegisterAchievementAttribute : Attribute { public RegisterAchievementAttribute(string a, string b, string c, uint d, Type e){} } public class BaseMasteryAchievement : BaseAchievement {} }
+
 namespace On.RoR2 { }
 
 namespace RoR2.Projectile { public class ProjectileController : MonoBehaviour {} }

@@ -1,0 +1,322 @@
+// Stand-in for the game's own library (RoR2), which can't be had here. It keeps bodies, state
+// machines, skills, catalogs and content packs in memory so the mod's setup and states run; there
+// is no simulation, physics, rendering, sound or networking. Members are those the mod calls.
+using EntityStates;
+using RoR2.Skills;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Networking;
+
+namespace RoR2
+{
+    public enum TeamIndex : sbyte { None = -1, Neutral, Player, Monster }
+
+    public class TeamComponent : MonoBehaviour { public TeamIndex teamIndex; }
+
+    public class ModelLocator : MonoBehaviour
+    {
+        public Transform modelTransform;
+        public bool normalizeToFloor;
+    }
+
+    public class InputBankTest : MonoBehaviour
+    {
+        public struct ButtonState { public bool down; public bool justPressed; public bool justReleased; }
+        public Vector3 moveVector;
+        public Vector3 aimDirection = Vector3.forward;
+        public Vector3 aimOrigin => transform.position;
+        public ButtonState jump, rawSprintInput, skill1, skill2, skill3, skill4, sprint;
+    }
+
+    public class CharacterMotor : MonoBehaviour
+    {
+        public Vector3 velocity;
+        public Vector3 moveDirection;
+        public Vector3 rootMotion;
+        public float mass = 100f;
+        public float airControl = 0.25f;
+        public bool disableAirControlUntilCollision;
+        public bool isGrounded;
+        public int jumpCount;
+        public KinematicCharacterController.KinematicCharacterMotor Motor => GetComponent<KinematicCharacterController.KinematicCharacterMotor>();
+    }
+
+    public class CharacterDirection : MonoBehaviour
+    {
+        public Vector3 forward = Vector3.forward;
+    }
+
+    public class EntityStateMachine : MonoBehaviour
+    {
+        public string customName = "";
+        public SerializableEntityStateType mainStateType;
+        public SerializableEntityStateType initialStateType;
+        public EntityState state { get; private set; }
+        public NetworkIdentity networkIdentity => GetComponent<NetworkIdentity>();
+
+        public static EntityStateMachine FindByCustomName(GameObject gameObject, string customName)
+            => gameObject.GetComponents<EntityStateMachine>().FirstOrDefault(m => m.customName == customName);
+
+        public void SetState(EntityState newState)
+        {
+            state?.OnExit();
+            state = newState;
+            newState.outer = this;
+            newState.OnEnter();
+        }
+
+        public void SetNextState(EntityState newState) => SetState(newState);
+        public void SetNextStateToMain() => SetState((EntityState)Activator.CreateInstance(mainStateType.stateType));
+
+        public bool SetInterruptState(EntityState newState, InterruptPriority interruptPriority)
+        {
+            if (state != null && state.GetMinimumInterruptPriority() > interruptPriority) return false;
+            SetState(newState);
+            return true;
+        }
+
+        private void FixedUpdate() => state?.FixedUpdate();
+        private void Update() => state?.Update();
+    }
+}
+
+namespace RoR2
+{
+    public class ChildLocator : MonoBehaviour
+    {
+        public Transform FindChild(string childName) => transform.Find(childName);
+        public Transform FindChild(int childIndex) => transform.GetChild(childIndex);
+    }
+
+    public class CharacterBody : MonoBehaviour
+    {
+        [Flags] public enum BodyFlags : uint { None = 0, IgnoreFallDamage = 1, Mechanical = 2, ImmuneToExecutes = 4 }
+
+        public static event Action<CharacterBody> onBodyStartGlobal;
+        public event Action OnJump;
+
+        public string baseNameToken, subtitleNameToken;
+        public Texture portraitIcon;
+        public Color bodyColor = Color.white;
+        public GameObject _defaultCrosshairPrefab;
+        public BodyIndex bodyIndex = BodyIndex.None;
+        public BodyFlags bodyFlags;
+        public float baseMaxHealth, levelMaxHealth, baseRegen, baseMaxShield, levelMaxShield, baseMoveSpeed, levelMoveSpeed, baseAcceleration;
+        public float baseJumpPower, levelJumpPower, baseDamage, levelDamage, baseAttackSpeed, levelAttackSpeed, baseArmor, levelArmor, baseCrit, levelCrit;
+        public int baseJumpCount = 1;
+        public float sprintingSpeedMultiplier = 1.45f;
+        public float aimTimer;
+        public float outOfCombatStopwatch;
+        public bool isSprinting;
+        public bool isPlayerControlled;
+        public bool outOfCombat = true, outOfDanger = true;
+        public int fakeActorCounter;
+        public CharacterMaster master;
+        readonly Dictionary<BuffDef, int> buffs = new Dictionary<BuffDef, int>();
+
+        public float level => 1f;
+        public float maxHealth => baseMaxHealth;
+        public float damage => baseDamage;
+        public float attackSpeed => baseAttackSpeed;
+        public float crit => baseCrit;
+        public float armor => baseArmor;
+        public float moveSpeed => baseMoveSpeed * (isSprinting ? sprintingSpeedMultiplier : 1f);
+        public float jumpPower => baseJumpPower;
+        public int maxJumpCount => baseJumpCount;
+        public Inventory inventory => master ? master.inventory : null;
+        public CharacterMotor characterMotor => GetComponent<CharacterMotor>();
+        public InputBankTest inputBank => GetComponent<InputBankTest>();
+        public ModelLocator modelLocator => GetComponent<ModelLocator>();
+        public HealthComponent healthComponent => GetComponent<HealthComponent>();
+        public Rigidbody rigidbody => GetComponent<Rigidbody>();
+        public Vector3 corePosition => transform.position;
+        public Vector3 footPosition => transform.position;
+        public bool hasEffectiveAuthority => Util.HasEffectiveAuthority(gameObject);
+
+        public void SetAimTimer(float duration) => aimTimer = duration;
+        public void RecalculateStats() { }
+        public void AddBuff(BuffDef buffDef) { buffs.TryGetValue(buffDef, out int n); buffs[buffDef] = buffDef.canStack ? n + 1 : 1; }
+        public void RemoveBuff(BuffDef buffDef) { if (buffs.TryGetValue(buffDef, out int n)) { if (n > 1) buffs[buffDef] = n - 1; else buffs.Remove(buffDef); } }
+        public bool HasBuff(BuffDef buffDef) => buffDef && buffs.ContainsKey(buffDef);
+        public int GetBuffCount(BuffDef buffDef) => buffs.TryGetValue(buffDef, out int n) ? n : 0;
+        public void Jump() => OnJump?.Invoke();
+        private void Start() => onBodyStartGlobal?.Invoke(this);
+    }
+
+    public class CharacterMaster : MonoBehaviour
+    {
+        public Inventory inventory => GetComponent<Inventory>();
+    }
+
+    public static class Util
+    {
+        public static readonly List<string> playedSounds = new List<string>();
+
+        public static uint PlaySound(string soundString, GameObject gameObject) { playedSounds.Add(soundString); return (uint)playedSounds.Count; }
+        public static uint PlayAttackSpeedSound(string soundString, GameObject gameObject, float attackSpeedStat) => PlaySound(soundString, gameObject);
+        public static bool CheckRoll(float percentChance, CharacterMaster master = null) => UnityEngine.Random.value * 100f < percentChance;
+        public static float Remap(float value, float inMin, float inMax, float outMin, float outMax) => outMin + (value - inMin) / (inMax - inMin) * (outMax - outMin);
+        public static Quaternion QuaternionSafeLookRotation(Vector3 forward) => forward == Vector3.zero ? Quaternion.identity : Quaternion.LookRotation(forward);
+        public static bool HasEffectiveAuthority(GameObject gameObject)
+        {
+            NetworkIdentity identity = gameObject ? gameObject.GetComponent<NetworkIdentity>() : null;
+            return !identity || identity.hasAuthority;
+        }
+        public static GameObject FindNetworkObject(NetworkInstanceId networkInstanceId) => NetworkServer.FindLocalObject(networkInstanceId);
+        public static HurtBox FindBodyMainHurtBox(CharacterBody characterBody) => characterBody ? characterBody.GetComponentInChildren<HurtBox>() : null;
+    }
+}
+
+namespace RoR2.Achievements
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public class RegisterAchievementAttribute : Attribute
+    {
+        public readonly string identifier, unlockableRewardIdentifier, prerequisiteAchievementIdentifier;
+        public readonly uint lunarCoinReward;
+        public RegisterAchievementAttribute(string identifier, string unlockableRewardIdentifier, string prerequisiteAchievementIdentifier, uint lunarCoinReward, Type serverTrackerType)
+        {
+            this.identifier = identifier;
+            this.unlockableRewardIdentifier = unlockableRewardIdentifier;
+            this.prerequisiteAchievementIdentifier = prerequisiteAchievementIdentifier;
+            this.lunarCoinReward = lunarCoinReward;
+        }
+    }
+
+    public abstract class BaseAchievement
+    {
+        public bool granted { get; private set; }
+        protected bool meetsBodyRequirement { get; private set; }
+        public virtual void OnInstall() { }
+        public virtual void OnUninstall() { }
+        public virtual BodyIndex LookUpRequiredBodyIndex() => BodyIndex.None;
+        public virtual void OnBodyRequirementMet() => meetsBodyRequirement = true;
+        public virtual void OnBodyRequirementBroken() => meetsBodyRequirement = false;
+        public void Grant() => granted = true;
+    }
+
+    public abstract class BaseMasteryAchievement : BaseAchievement
+    {
+        public abstract float RequiredDifficultyCoefficient { get; }
+        public virtual DifficultyIndex RequiredEclipseLevel => DifficultyIndex.Invalid;
+    }
+}
+
+namespace RoR2.Orbs
+{
+    public abstract class Orb
+    {
+        public Vector3 origin;
+        public HurtBox target;
+        public float duration;
+        public virtual void Begin() { }
+        public virtual void OnArrival() { }
+    }
+
+    /// <summary>Orbs arrive as soon as they are added: nothing flies here.</summary>
+    public class OrbManager
+    {
+        public static OrbManager instance = new OrbManager();
+        public void AddOrb(Orb orb) { orb.Begin(); orb.OnArrival(); }
+    }
+}
+
+namespace RoR2.ContentManagement
+{
+    public class NamedAssetCollection<T>
+    {
+        readonly List<T> items = new List<T>();
+        public int Length => items.Count;
+        public T this[int i] => items[i];
+        public void Add(T[] assets) => items.AddRange(assets);
+        public T[] ToArray() => items.ToArray();
+    }
+
+    public class ContentPack
+    {
+        public string identifier;
+        public NamedAssetCollection<GameObject> bodyPrefabs = new NamedAssetCollection<GameObject>();
+        public NamedAssetCollection<SurvivorDef> survivorDefs = new NamedAssetCollection<SurvivorDef>();
+        public NamedAssetCollection<SkillDef> skillDefs = new NamedAssetCollection<SkillDef>();
+        public NamedAssetCollection<SkillFamily> skillFamilies = new NamedAssetCollection<SkillFamily>();
+        public NamedAssetCollection<Type> entityStateTypes = new NamedAssetCollection<Type>();
+        public NamedAssetCollection<EntityStateConfiguration> entityStateConfigurations = new NamedAssetCollection<EntityStateConfiguration>();
+        public NamedAssetCollection<BuffDef> buffDefs = new NamedAssetCollection<BuffDef>();
+        public NamedAssetCollection<ItemDef> itemDefs = new NamedAssetCollection<ItemDef>();
+        public NamedAssetCollection<EffectDef> effectDefs = new NamedAssetCollection<EffectDef>();
+        public NamedAssetCollection<NetworkSoundEventDef> networkSoundEventDefs = new NamedAssetCollection<NetworkSoundEventDef>();
+
+        public static void Copy(ContentPack src, ContentPack dest)
+        {
+            dest.identifier = src.identifier;
+            foreach (var field in typeof(ContentPack).GetFields().Where(f => f.FieldType.IsGenericType))
+            {
+                object from = field.GetValue(src), to = field.GetValue(dest);
+                var array = (Array)field.FieldType.GetMethod("ToArray").Invoke(from, null);
+                field.FieldType.GetMethod("Add").Invoke(to, new object[] { array });
+            }
+        }
+    }
+
+    public class ReadOnlyContentPack
+    {
+        readonly ContentPack pack;
+        public ReadOnlyContentPack(ContentPack pack) { this.pack = pack; }
+        public string identifier => pack.identifier;
+    }
+
+    public class ProgressArgs { public float progress; public void ReportProgress(float value) => progress = value; }
+    public class LoadStaticContentAsyncArgs : ProgressArgs { }
+    public class GetContentPackAsyncArgs : ProgressArgs { public ContentPack output = new ContentPack(); }
+    public class FinalizeAsyncArgs : ProgressArgs { }
+
+    public interface IContentPackProvider
+    {
+        string identifier { get; }
+        System.Collections.IEnumerator LoadStaticContentAsync(LoadStaticContentAsyncArgs args);
+        System.Collections.IEnumerator GenerateContentPackAsync(GetContentPackAsyncArgs args);
+        System.Collections.IEnumerator FinalizeAsync(FinalizeAsyncArgs args);
+    }
+
+    public static class ContentManager
+    {
+        public delegate void AddContentPackProviderDelegate(IContentPackProvider contentPackProvider);
+        public static event Action<AddContentPackProviderDelegate> collectContentPackProviders;
+        public static event Action<HG.ReadOnlyArray<ReadOnlyContentPack>> onContentPacksAssigned;
+        public static ContentPack[] allContentPacks = new ContentPack[0];
+
+        /// <summary>The game's part at start-up: collects the providers and runs each to the end.</summary>
+        public static void LoadContentPacks()
+        {
+            var providers = new List<IContentPackProvider>();
+            collectContentPackProviders?.Invoke(providers.Add);
+            var packs = new List<ContentPack>();
+            foreach (var provider in providers)
+            {
+                Drain(provider.LoadStaticContentAsync(new LoadStaticContentAsyncArgs()));
+                var args = new GetContentPackAsyncArgs();
+                Drain(provider.GenerateContentPackAsync(args));
+                Drain(provider.FinalizeAsync(new FinalizeAsyncArgs()));
+                packs.Add(args.output);
+            }
+            allContentPacks = packs.ToArray();
+            onContentPacksAssigned?.Invoke(new HG.ReadOnlyArray<ReadOnlyContentPack>(packs.Select(p => new ReadOnlyContentPack(p)).ToArray()));
+        }
+
+        static void Drain(System.Collections.IEnumerator routine) { while (routine.MoveNext()) { } }
+    }
+}
+
+namespace RoR2
+{
+    public class SurvivorDef : ScriptableObject
+    {
+        public string cachedName, displayNameToken, descriptionToken, outroFlavorToken, mainEndingEscapeFailureFlavorToken;
+        public GameObject bodyPrefab, displayPrefab;
+        public Color primaryColor;
+        public float desiredSortPosition;
+        public UnlockableDef unlockableDef;
+    }
+}
