@@ -227,7 +227,7 @@ namespace RoR2
         public ItemTier tier { get => _itemTierDef ? _itemTierDef.tier : deprecatedTier; set => deprecatedTier = value; }
         ItemTier deprecatedTier = ItemTier.NoTier;
         public Sprite pickupIconSprite;
-        public object pickupIconSpriteReference;
+        public UnityEngine.AddressableAssets.AssetReferenceT<Sprite> pickupIconSpriteReference = new UnityEngine.AddressableAssets.AssetReferenceT<Sprite>();
         public bool hidden;
         public ItemIndex itemIndex = ItemIndex.None;
     }
