@@ -33,6 +33,11 @@ namespace BepInEx
         public readonly DependencyFlags Flags;
         public BepInDependency(string DependencyGUID, DependencyFlags Flags = DependencyFlags.HardDependency) { this.DependencyGUID = DependencyGUID; this.Flags = Flags; }
     }
+
+    public static class Utility
+    {
+        public static bool IsNullOrWhiteSpace(this string self) => string.IsNullOrWhiteSpace(self);
+    }
 }
 
 namespace BepInEx.Bootstrap

@@ -56,6 +56,8 @@ namespace EntityStates
         public TeamIndex GetTeam() => teamComponent ? teamComponent.teamIndex : TeamIndex.None;
         public Ray GetAimRay() => inputBank ? new Ray(inputBank.aimOrigin, inputBank.aimDirection) : new Ray(transform.position, transform.forward);
         public void StartAimMode(float duration = 2f) { if (characterBody) characterBody.SetAimTimer(duration); }
+        public void StartAimMode(float duration, bool snap) => StartAimMode(duration);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : UnityEngine.Object => UnityEngine.Object.Instantiate(original, position, rotation);
 
         public void PlayAnimation(string layerName, string animationStateName) => lastAnimation = layerName + "/" + animationStateName;
         public void PlayAnimation(string layerName, string animationStateName, string playbackRateParam, float duration, float transition = 0f) => PlayAnimation(layerName, animationStateName);
@@ -133,3 +135,25 @@ namespace EntityStates
 
     public class Idle : EntityState { }
 }
+
+// The game's own states that the mod reads settings from or names; these values are the stand-in's own.
+namespace EntityStates.Croco
+{
+    public class BaseLeap : BaseState
+    {
+        public static float aimVelocity = 3f, airControl = 0.15f, forwardVelocity = 3f, minimumY = 0.05f, upwardVelocity = 7f;
+    }
+}
+
+namespace EntityStates.Commando
+{
+    public class SlideState : BaseState
+    {
+        public static GameObject slideEffectPrefab;
+    }
+}
+
+namespace EntityStates.Commando.CommandoWeapon { public class FirePistol2 : BaseState { } }
+namespace EntityStates.LemurianBruiserMonster { public class FireMegaFireball : BaseState { } }
+namespace EntityStates.Jellyfish.Weapon { public class JellyNova : BaseState { } }
+namespace EntityStates.AI.Walker { public class Wander : BaseState { } }

@@ -141,13 +141,14 @@ namespace RoR2
         public static void SpawnEffect(GameObject effectPrefab, EffectData effectData, bool transmit) => spawned.Add(effectPrefab);
     }
 
-    public class EffectComponent : MonoBehaviour { public bool applyScale, parentToReferencedTransform, positionAtReferencedTransform; public string soundName; }
+    public class EffectComponent : MonoBehaviour { public bool applyScale, parentToReferencedTransform, positionAtReferencedTransform; public string soundName; public EffectIndex effectIndex = EffectIndex.Invalid; }
     public class VFXAttributes : MonoBehaviour
     {
         public enum VFXPriority { Low, Medium, Always }
         public enum VFXIntensity { Low, Medium, High }
         public VFXPriority vfxPriority;
         public VFXIntensity vfxIntensity;
+        public bool DoNotPool;
     }
 
     public class TemporaryOverlayInstance

@@ -13,7 +13,15 @@ namespace RoR2
 {
     public enum TeamIndex : sbyte { None = -1, Neutral, Player, Monster }
 
-    public class TeamComponent : MonoBehaviour { public TeamIndex teamIndex; }
+    public class TeamComponent : MonoBehaviour
+    {
+        public TeamIndex teamIndex;
+        public static TeamIndex GetObjectTeam(GameObject gameObject)
+        {
+            TeamComponent team = gameObject ? gameObject.GetComponent<TeamComponent>() : null;
+            return team ? team.teamIndex : TeamIndex.None;
+        }
+    }
 
     public class ModelLocator : MonoBehaviour
     {
@@ -46,6 +54,8 @@ namespace RoR2
     public class CharacterDirection : MonoBehaviour
     {
         public Vector3 forward = Vector3.forward;
+        public Vector3 moveVector;
+        public float turnSpeed = 720f;
     }
 
     public class EntityStateMachine : MonoBehaviour
@@ -247,6 +257,7 @@ namespace RoR2.ContentManagement
         public NamedAssetCollection<ItemDef> itemDefs = new NamedAssetCollection<ItemDef>();
         public NamedAssetCollection<EffectDef> effectDefs = new NamedAssetCollection<EffectDef>();
         public NamedAssetCollection<NetworkSoundEventDef> networkSoundEventDefs = new NamedAssetCollection<NetworkSoundEventDef>();
+        public NamedAssetCollection<GameObject> projectilePrefabs = new NamedAssetCollection<GameObject>();
 
         public static void Copy(ContentPack src, ContentPack dest)
         {

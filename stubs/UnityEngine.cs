@@ -87,7 +87,7 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
         public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type);
     }
 
@@ -517,13 +517,12 @@ namespace UnityEngine
         }
         public bool forceRenderingOff { get; set; }
         public int sortingOrder { get; set; }
-        public ShadowCastingModeHolder shadowCastingMode { get; set; }
         public void SetPropertyBlock(MaterialPropertyBlock b) { }
         public void GetPropertyBlock(MaterialPropertyBlock b) { }
         protected internal override Object CloneObject() { var r = (Renderer)base.CloneObject(); r.shared = (Material[])shared.Clone(); return r; }
     }
-    public enum ShadowCastingModeHolder { Off, On }
     public class MeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; }
     public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
     public class MeshFilter : Component { public Mesh sharedMesh { get; set; } public Mesh mesh { get; set; } }
     public class LineRenderer : Renderer { public float widthMultiplier { get; set; } public int positionCount { get; set; } public void SetPosition(int i, Vector3 p) { } }
@@ -645,17 +644,19 @@ namespace UnityEngine
     /// <summary>Records the parameters the code sets; there is no animation.</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        /// <summary>Parameters are kept by id, a name's id being its hash as in AnimationParameters.</summary>
+        readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
-        public void SetFloat(string n, float v) => floats[n] = v;
-        public void SetFloat(string n, float v, float dampTime, float deltaTime) => floats[n] = v;
-        public float GetFloat(string n) => floats.TryGetValue(n, out var v) ? v : 0f;
-        public void SetBool(string n, bool v) => bools[n] = v;
+        public void SetFloat(string n, float v) => floats[n.GetHashCode()] = v;
+        public void SetFloat(int id, float v) => floats[id] = v;
+        public void SetFloat(string n, float v, float dampTime, float deltaTime) => SetFloat(n, v);
+        public float GetFloat(string n) => floats.TryGetValue(n.GetHashCode(), out var v) ? v : 0f;
+        public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string n) => bools.TryGetValue(n, out var v) && v;
-        public void SetInteger(string n, int v) => floats[n] = v;
+        public void SetInteger(string n, int v) => SetFloat(n, v);
         public int GetInteger(string n) => (int)GetFloat(n);
         public void SetTrigger(string n) => bools[n] = true;
         public void ResetTrigger(string n) => bools[n] = false;
@@ -689,6 +690,13 @@ namespace UnityEngine
         public void Unload(bool unloadAllLoadedObjects) { }
     }
 
+    /// <summary>The game's built-in assets, as blank placeholders: the same one for the same path.</summary>
+    public static class Resources
+    {
+        static readonly AssetBundle builtIn = new AssetBundle();
+        public static T Load<T>(string path) where T : Object => builtIn.LoadAsset<T>(path);
+    }
+
     /// <summary>Makes the blank placeholder that stands for a game or bundle asset of a type.</summary>
     public static class Placeholders
     {
@@ -713,4 +721,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
     [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
 }
