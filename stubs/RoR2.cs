@@ -25,7 +25,9 @@ namespace RoR2
 
     public class ModelLocator : MonoBehaviour
     {
-        public Transform modelTransform;
+        Transform model;
+        /// <summary>On a placeholder body, a missing model is its placeholder child "Model".</summary>
+        public Transform modelTransform { get => model ?? (gameObject.placeholder ? model = transform.Find("Model") : null); set => model = value; }
         public bool normalizeToFloor;
     }
 

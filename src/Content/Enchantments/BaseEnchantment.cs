@@ -58,7 +58,7 @@ namespace MonsterHunter.Content.Enchantments
 
             enchantmentDef = ScriptableObject.CreateInstance<EnchantmentDef>();
             enchantmentDef.name = name;
-            enchantmentDef.nameToken = nameTokenFull;
+            enchantmentDef.nameToken = nameToken;
             enchantmentDef.descriptionToken = descToken;
             // Bound as delegates, so a subclass's overrides run when the def is applied or
             // removed.
