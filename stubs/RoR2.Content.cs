@@ -1,5 +1,5 @@
 // Stand-in for more of the game's own library (RoR2): defs, skins, camera, console, interaction,
-// effect, UI and projectile components, and the On.* hooks, which can't be had here. Components
+// effect, UI and projectile components, which can't be had here. Components
 // keep what they are given; nothing is drawn, heard or simulated. Members are those the mod calls.
 using System;
 using System.Collections.Generic;
