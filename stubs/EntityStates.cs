@@ -115,13 +115,29 @@ namespace EntityStates
             if (!characterMotor || !characterBody || characterMotor.jumpCount >= characterBody.maxJumpCount) return false;
             characterMotor.jumpCount++;
             characterMotor.velocity.y = characterBody.jumpPower * verticalBonus;
+            characterBody.Jump();
             return true;
         }
 
+        /// <summary>On the authority: moves along the input, jumps, sprints and fires the skill of each held button.</summary>
         public override void FixedUpdate()
         {
             base.FixedUpdate();
-            if (isAuthority) ProcessJump();
+            if (!isAuthority || !inputBank) return;
+            if (characterMotor) characterMotor.moveDirection = inputBank.moveVector;
+            if (characterDirection) characterDirection.moveVector = inputBank.moveVector;
+            if (characterBody) characterBody.isSprinting = inputBank.sprint.down;
+            ProcessJump();
+            if (!skillLocator) return;
+            HandleSkill(skillLocator.primary, inputBank.skill1);
+            HandleSkill(skillLocator.secondary, inputBank.skill2);
+            HandleSkill(skillLocator.utility, inputBank.skill3);
+            HandleSkill(skillLocator.special, inputBank.skill4);
+        }
+
+        static void HandleSkill(GenericSkill skill, InputBankTest.ButtonState button)
+        {
+            if (skill && skill.skillDef && button.down && (!skill.skillDef.mustKeyPress || button.justPressed)) skill.ExecuteIfReady();
         }
     }
 

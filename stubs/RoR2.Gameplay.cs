@@ -1,6 +1,8 @@
 // Stand-in for the game's combat, effect, item and catalog types (RoR2), which can't be had here.
-// Attacks only gather their settings, effects and overlays are recorded but never shown, and the
-// catalogs hold what is registered with them.
+// An overlap attack hits the hurt boxes of the scene that lie inside its hit boxes (positions and
+// scale only), a blast those within its radius; damage goes through HealthComponent.TakeDamage to
+// the victim's and attacker's receivers, and a body that dies enters its death state. Effects and
+// overlays are recorded but never shown, and the catalogs hold what is registered with them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,11 +46,43 @@ namespace RoR2
     public struct ProcChainMask { }
     public class BulletAttack { }
 
-    public class HitBoxGroup : MonoBehaviour { public string groupName; }
+    public class HitBoxGroup : MonoBehaviour { public string groupName; public HitBox[] hitBoxes = new HitBox[0]; }
+    /// <summary>A box of its transform's lossy scale around its position.</summary>
+    public class HitBox : MonoBehaviour
+    {
+        internal bool Contains(Vector3 point)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (point - transform.position), half = transform.lossyScale * 0.5f;
+            return Mathf.Abs(local.x) <= half.x && Mathf.Abs(local.y) <= half.y && Mathf.Abs(local.z) <= half.z;
+        }
+    }
 
     public class HurtBox : MonoBehaviour
     {
         public HealthComponent healthComponent;
+        internal static IEnumerable<HurtBox> Targets(TeamIndex attackerTeam) => UnityEngine.Object.FindObjectsOfType<HurtBox>()
+            .Where(h => h.healthComponent && h.healthComponent.alive && TeamComponent.GetObjectTeam(h.healthComponent.gameObject) != attackerTeam);
+    }
+
+    public static class GlobalEventManager
+    {
+        public static event Action<DamageReport> onServerDamageDealt;
+        public static event Action<DamageReport> onCharacterDeathGlobal;
+        internal static void DamageDealt(DamageReport report) => onServerDamageDealt?.Invoke(report);
+        internal static void Death(DamageReport report) => onCharacterDeathGlobal?.Invoke(report);
+    }
+
+    /// <summary>Sets the body's death state on its machine when it dies, and idles the other machines it names.</summary>
+    public class CharacterDeathBehavior : MonoBehaviour
+    {
+        public EntityStateMachine deathStateMachine;
+        public EntityStates.SerializableEntityStateType deathState;
+        public EntityStateMachine[] idleStateMachine = new EntityStateMachine[0];
+        public void OnDeath()
+        {
+            if (deathStateMachine) deathStateMachine.SetNextState((EntityStates.EntityState)Activator.CreateInstance(deathState.stateType));
+            foreach (EntityStateMachine machine in idleStateMachine) if (machine) machine.SetNextState(new EntityStates.Idle());
+        }
     }
 
     public class HealthComponent : MonoBehaviour
@@ -59,6 +93,26 @@ namespace RoR2
         public float healthFraction => fullHealth > 0f ? health / fullHealth : 0f;
         public bool alive => health > 0f;
         public CharacterBody body => GetComponent<CharacterBody>();
+
+        /// <summary>Hands the hit to the victim's incoming-damage receivers, takes the damage unless rejected, then reports it to the attacker's receivers; at 0 health the body dies.</summary>
+        public void TakeDamage(DamageInfo damageInfo)
+        {
+            if (!alive) return;
+            foreach (IOnIncomingDamageServerReceiver receiver in GetComponents<IOnIncomingDamageServerReceiver>()) receiver.OnIncomingDamageServer(damageInfo);
+            if (damageInfo.rejected) return;
+            health = Mathf.Max(0f, health - damageInfo.damage);
+            var report = new DamageReport { damageInfo = damageInfo, attacker = damageInfo.attacker, victim = this, victimBody = body, damageDealt = damageInfo.damage };
+            if ((damageInfo.damageType.damageType & DamageType.Stun1s) != 0 && alive) GetComponent<SetStateOnHurt>()?.SetStun(1f);
+            if (damageInfo.attacker)
+                foreach (IOnDamageDealtServerReceiver receiver in damageInfo.attacker.GetComponents<IOnDamageDealtServerReceiver>()) receiver.OnDamageDealtServer(report);
+            GlobalEventManager.DamageDealt(report);
+            if (!alive)
+            {
+                GetComponent<CharacterDeathBehavior>()?.OnDeath();
+                GlobalEventManager.Death(report);
+            }
+        }
+
         public float Heal(float amount, ProcChainMask procChainMask, bool nonRegen = true)
         {
             float healed = Mathf.Min(amount, fullHealth - health);
@@ -67,8 +121,15 @@ namespace RoR2
         }
     }
 
-    public class DamageInfo { public GameObject attacker; public float damage; public bool rejected; }
-    public class DamageReport { public GameObject attacker; public HealthComponent victim; public CharacterBody victimBody; }
+    public class DamageInfo
+    {
+        public GameObject attacker, inflictor;
+        public float damage, procCoefficient = 1f;
+        public bool rejected, crit;
+        public Vector3 position, force;
+        public DamageTypeCombo damageType;
+    }
+    public class DamageReport { public DamageInfo damageInfo; public GameObject attacker; public HealthComponent victim; public CharacterBody victimBody; public float damageDealt; }
 
     public class OverlapAttack
     {
@@ -85,8 +146,26 @@ namespace RoR2
         public Action<List<OverlapInfo>> modifyOutgoingOverlapInfoCallback;
         readonly List<HealthComponent> ignored = new List<HealthComponent>();
 
-        /// <summary>Nothing overlaps here, so no hit is ever found.</summary>
-        public bool Fire(List<HurtBox> hitResults = null) { modifyOutgoingOverlapInfoCallback?.Invoke(new List<OverlapInfo>()); return false; }
+        /// <summary>Hits each living body of another team with a hurt box inside the group's boxes, once until ResetIgnoredHealthComponents.</summary>
+        public bool Fire(List<HurtBox> hitResults = null)
+        {
+            var hits = new List<OverlapInfo>();
+            HitBox[] boxes = hitBoxGroup ? hitBoxGroup.hitBoxes : new HitBox[0];
+            foreach (HurtBox hurtBox in HurtBox.Targets(teamIndex))
+            {
+                if (ignored.Contains(hurtBox.healthComponent) || hits.Any(h => h.hurtBox.healthComponent == hurtBox.healthComponent)) continue;
+                if (!boxes.Any(b => b && b.gameObject.activeInHierarchy && b.Contains(hurtBox.transform.position))) continue;
+                hits.Add(new OverlapInfo { hurtBox = hurtBox, hitPosition = hurtBox.transform.position, pushDirection = forceVector });
+            }
+            modifyOutgoingOverlapInfoCallback?.Invoke(hits);
+            foreach (OverlapInfo hit in hits)
+            {
+                ignored.Add(hit.hurtBox.healthComponent);
+                hitResults?.Add(hit.hurtBox);
+                hit.hurtBox.healthComponent.TakeDamage(new DamageInfo { attacker = attacker, inflictor = inflictor, damage = damage, crit = isCrit, procCoefficient = procCoefficient, damageType = damageType, position = hit.hitPosition, force = forceVector });
+            }
+            return hits.Count > 0;
+        }
         public void ResetIgnoredHealthComponents() => ignored.Clear();
     }
 
@@ -104,8 +183,17 @@ namespace RoR2
         public FalloffModel falloffModel;
         public LoSType losType;
         public struct Result { public int hitCount; }
-        /// <summary>Nothing stands in the blast here, so nothing is hit.</summary>
-        public Result Fire() => new Result();
+        /// <summary>Hits each living body of another team with a hurt box within the radius, once each (the attacker too when filtering lets it).</summary>
+        public Result Fire()
+        {
+            var victims = UnityEngine.Object.FindObjectsOfType<HurtBox>()
+                .Where(h => h.healthComponent && h.healthComponent.alive && Vector3.Distance(h.transform.position, position) <= radius)
+                .Where(h => h.healthComponent.gameObject == attacker ? attackerFiltering == AttackerFiltering.AlwaysHitSelf : TeamComponent.GetObjectTeam(h.healthComponent.gameObject) != teamIndex)
+                .Select(h => h.healthComponent).Distinct().ToList();
+            foreach (HealthComponent victim in victims)
+                victim.TakeDamage(new DamageInfo { attacker = attacker, inflictor = inflictor, damage = baseDamage, crit = crit, procCoefficient = procCoefficient, damageType = damageType, position = position, force = bonusForce });
+            return new Result { hitCount = victims.Count };
+        }
     }
 
     public class DotController

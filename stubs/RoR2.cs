@@ -33,13 +33,23 @@ namespace RoR2
 
     public class InputBankTest : MonoBehaviour
     {
-        public struct ButtonState { public bool down; public bool justPressed; public bool justReleased; }
+        public struct ButtonState
+        {
+            public bool down; public bool justPressed; public bool justReleased;
+            /// <summary>Takes this frame's button state, as the player's controller pushes it each frame.</summary>
+            public void PushState(bool newState) { justPressed = newState && !down; justReleased = !newState && down; down = newState; }
+        }
         public Vector3 moveVector;
         public Vector3 aimDirection = Vector3.forward;
         public Vector3 aimOrigin => transform.position;
         public ButtonState jump, rawSprintInput, skill1, skill2, skill3, skill4, sprint;
     }
 
+    /// <summary>
+    /// Moves its body plainly on a flat floor at y = 0: horizontal velocity turns toward the move
+    /// direction at the body's speed and acceleration (cut by airControl in the air), gravity pulls
+    /// it down while airborne, and landing stops the fall. There is no collision.
+    /// </summary>
     public class CharacterMotor : MonoBehaviour
     {
         public Vector3 velocity;
@@ -51,6 +61,30 @@ namespace RoR2
         public bool isGrounded;
         public int jumpCount;
         public KinematicCharacterController.KinematicCharacterMotor Motor => GetComponent<KinematicCharacterController.KinematicCharacterMotor>();
+
+        private void FixedUpdate()
+        {
+            CharacterBody body = GetComponent<CharacterBody>();
+            float dt = Time.fixedDeltaTime;
+            var ungrounded = Motor;
+            if (ungrounded) ungrounded.mustUngroundTime -= dt;
+            Vector3 target = moveDirection * (body ? body.moveSpeed : 0f);
+            Vector3 flat = new Vector3(velocity.x, 0f, velocity.z);
+            flat = Vector3.MoveTowards(flat, new Vector3(target.x, 0f, target.z), (body ? body.baseAcceleration : 80f) * (isGrounded ? 1f : airControl) * dt);
+            velocity = new Vector3(flat.x, velocity.y, flat.z);
+            if (!isGrounded) velocity.y += Physics.gravity.y * dt;
+            Vector3 position = transform.position + velocity * dt;
+            bool mustUnground = ungrounded && ungrounded.mustUngroundTime > 0f;
+            if (position.y <= 0f && velocity.y <= 0f && !mustUnground)
+            {
+                position.y = 0f;
+                velocity.y = 0f;
+                isGrounded = true;
+                jumpCount = 0;
+            }
+            else isGrounded = position.y > 0f || velocity.y > 0f ? false : isGrounded;
+            transform.position = position;
+        }
     }
 
     public class CharacterDirection : MonoBehaviour
@@ -60,12 +94,19 @@ namespace RoR2
         public float turnSpeed = 720f;
     }
 
+    /// <summary>
+    /// Runs one state at a time. It starts in its initial state (else its main state); a state
+    /// set with SetNextState takes over at the machine's next FixedUpdate or Update, as in the game.
+    /// </summary>
     public class EntityStateMachine : MonoBehaviour
     {
+        /// <summary>Raised for each state a machine enters, for the host's log.</summary>
+        public static event Action<EntityStateMachine, EntityState> onStateEntered;
         public string customName = "";
         public SerializableEntityStateType mainStateType;
         public SerializableEntityStateType initialStateType;
         public EntityState state { get; private set; }
+        EntityState nextState;
         public NetworkIdentity networkIdentity => GetComponent<NetworkIdentity>();
 
         public static EntityStateMachine FindByCustomName(GameObject gameObject, string customName)
@@ -73,24 +114,32 @@ namespace RoR2
 
         public void SetState(EntityState newState)
         {
+            nextState = null;
+            newState.outer = this;
             state?.OnExit();
             state = newState;
-            newState.outer = this;
+            onStateEntered?.Invoke(this, newState);
             newState.OnEnter();
         }
 
-        public void SetNextState(EntityState newState) => SetState(newState);
-        public void SetNextStateToMain() => SetState((EntityState)Activator.CreateInstance(mainStateType.stateType));
+        public void SetNextState(EntityState newState) { newState.outer = this; nextState = newState; }
+        public void SetNextStateToMain() => SetNextState((EntityState)Activator.CreateInstance(mainStateType.stateType ?? typeof(Idle)));
+        public bool HasPendingState() => nextState != null;
+        public bool CanInterruptState(InterruptPriority interruptPriority) => (nextState ?? state) == null || (nextState ?? state).GetMinimumInterruptPriority() <= interruptPriority;
 
         public bool SetInterruptState(EntityState newState, InterruptPriority interruptPriority)
         {
-            if (state != null && state.GetMinimumInterruptPriority() > interruptPriority) return false;
-            SetState(newState);
+            if (!CanInterruptState(interruptPriority)) return false;
+            SetNextState(newState);
             return true;
         }
 
-        private void FixedUpdate() => state?.FixedUpdate();
-        private void Update() => state?.Update();
+        private void Start()
+        {
+            if (state == null) SetState((EntityState)Activator.CreateInstance(initialStateType.stateType ?? mainStateType.stateType ?? typeof(Idle)));
+        }
+        private void FixedUpdate() { if (nextState != null) SetState(nextState); state?.FixedUpdate(); }
+        private void Update() { if (nextState != null) SetState(nextState); state?.Update(); }
     }
 }
 
@@ -154,7 +203,12 @@ namespace RoR2
         public bool HasBuff(BuffDef buffDef) => buffDef && buffs.ContainsKey(buffDef);
         public int GetBuffCount(BuffDef buffDef) => buffs.TryGetValue(buffDef, out int n) ? n : 0;
         public void Jump() => OnJump?.Invoke();
-        private void Start() => onBodyStartGlobal?.Invoke(this);
+        private void Start()
+        {
+            HealthComponent health = healthComponent;
+            if (health) health.health = health.fullHealth = maxHealth;
+            onBodyStartGlobal?.Invoke(this);
+        }
     }
 
     public class CharacterMaster : MonoBehaviour

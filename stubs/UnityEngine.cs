@@ -69,6 +69,7 @@ namespace UnityEngine
             else if (original is Component c) copy = c.gameObject.CloneTree(parent).GetComponent(c.GetType());
             else copy = original.CloneObject();
             copy.name = original.name + "(Clone)";
+            if (original is GameObject || original is Component) SceneRunner.Awaken((copy as GameObject) ?? ((Component)copy).gameObject);
             return copy;
         }
 
@@ -78,11 +79,13 @@ namespace UnityEngine
         {
             if (!obj) return;
             if (obj is GameObject go) go.DestroyTree();
-            else if (obj is Component c) { c.gameObject.components.Remove(c); c.destroyed = true; }
+            else if (obj is Component c) { SceneRunner.Teardown(c); c.gameObject.components.Remove(c); c.destroyed = true; }
             else obj.destroyed = true;
         }
         public static void DontDestroyOnLoad(Object target) { }
-        public static T FindObjectOfType<T>() where T : Object => null;
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+        /// <summary>The active components of a type on the objects of the running scene.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object => SceneRunner.Objects().SelectMany(o => o.components.OfType<T>()).ToArray();
     }
 
     public class ScriptableObject : Object
@@ -97,20 +100,22 @@ namespace UnityEngine
         /// <summary>True for a blank stand-in of a game asset; see the note at the top.</summary>
         internal bool placeholder;
         bool active = true;
+        /// <summary>True for an object of the running scene, false for a prefab or an asset.</summary>
+        internal bool inScene;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) { this.name = name; components.Add(new Transform { gameObject = this }); }
+        public GameObject(string name) { this.name = name; components.Add(new Transform { gameObject = this }); SceneRunner.Enter(this, SceneRunner.playing); }
         public GameObject(string name, params Type[] types) : this(name) { foreach (var t in types) AddComponent(t); }
 
-        internal static GameObject Placeholder(string name) => new GameObject(name) { placeholder = true };
+        internal static GameObject Placeholder(string name) { var o = new GameObject(name) { placeholder = true }; o.inScene = false; return o; }
 
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public void SetActive(bool value) => active = value;
+        public void SetActive(bool value) { active = value; if (value) SceneRunner.Awaken(this); }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -119,6 +124,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
+            if (inScene && activeInHierarchy) SceneRunner.Awaken(c);
             return c;
         }
 
@@ -167,16 +173,27 @@ namespace UnityEngine
 
         internal GameObject CloneTree(Transform parent)
         {
+            var map = new Dictionary<Object, Object>();
+            var copy = CloneTree(parent, map);
+            foreach (Component c in map.Values.OfType<Component>()) SceneRunner.Remap(c, map);
+            return copy;
+        }
+
+        GameObject CloneTree(Transform parent, Dictionary<Object, Object> map)
+        {
             var copy = new GameObject(name) { placeholder = placeholder, active = active, layer = layer, tag = tag };
+            map[this] = copy;
             copy.transform.CopyFrom(transform);
+            map[transform] = copy.transform;
             foreach (var c in components.Skip(1))
             {
                 var cc = (Component)c.CloneObject();
                 cc.gameObject = copy;
                 copy.components.Add(cc);
+                map[c] = cc;
             }
             foreach (var child in transform.children.ToArray())
-                child.gameObject.CloneTree(copy.transform).name = child.gameObject.name;
+                child.gameObject.CloneTree(copy.transform, map).name = child.gameObject.name;
             if (parent != null) copy.transform.SetParent(parent);
             return copy;
         }
@@ -185,7 +202,7 @@ namespace UnityEngine
         {
             foreach (var child in transform.children.ToArray()) child.gameObject.DestroyTree();
             transform.SetParent(null);
-            foreach (var c in components) c.destroyed = true;
+            foreach (var c in components) { SceneRunner.Teardown(c); c.destroyed = true; }
             destroyed = true;
         }
     }
@@ -213,14 +230,22 @@ namespace UnityEngine
         public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
-    /// <summary>Holds the scripts' lifecycle; this stand-in runs no frames, so Invoke only records the call.</summary>
+    /// <summary>Holds the scripts' lifecycle, which SceneRunner drives; Invoke calls the method by name once its time has come.</summary>
     public class MonoBehaviour : Behaviour
     {
-        internal readonly List<string> invoked = new List<string>();
-        public void Invoke(string methodName, float time) => invoked.Add(methodName);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => invoked.Add(methodName);
+        internal List<(string method, float due)> invoked = new List<(string, float)>();
+        internal bool awoken, started;
+        public void Invoke(string methodName, float time) => invoked.Add((methodName, Time.time + time));
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Invoke(methodName, time);
         public void CancelInvoke() => invoked.Clear();
-        public void CancelInvoke(string methodName) => invoked.Remove(methodName);
+        public void CancelInvoke(string methodName) => invoked.RemoveAll(i => i.method == methodName);
+        protected internal override Object CloneObject()
+        {
+            var copy = (MonoBehaviour)base.CloneObject();
+            copy.invoked = new List<(string, float)>();
+            copy.awoken = copy.started = false;
+            return copy;
+        }
         public Coroutine StartCoroutine(IEnumerator routine) { while (routine.MoveNext()) { } return new Coroutine(); }
         public void StopCoroutine(Coroutine routine) { }
         public void StopAllCoroutines() { }
@@ -277,6 +302,7 @@ namespace UnityEngine
         Transform NewChild(string childName)
         {
             var child = GameObject.Placeholder(childName).transform;
+            SceneRunner.Enter(child.gameObject, gameObject.inScene);
             child.SetParent(this);
             return child;
         }
@@ -690,11 +716,18 @@ namespace UnityEngine
         public void Unload(bool unloadAllLoadedObjects) { }
     }
 
-    /// <summary>The game's built-in assets, as blank placeholders: the same one for the same path.</summary>
+    /// <summary>The game's built-in assets, as blank placeholders (character bodies as RoR2.GameBodies makes them): the same one for the same path.</summary>
     public static class Resources
     {
         static readonly AssetBundle builtIn = new AssetBundle();
-        public static T Load<T>(string path) where T : Object => builtIn.LoadAsset<T>(path);
+        static readonly Dictionary<string, GameObject> bodies = new Dictionary<string, GameObject>();
+        public static T Load<T>(string path) where T : Object
+        {
+            const string bodyFolder = "Prefabs/CharacterBodies/";
+            if (typeof(T) != typeof(GameObject) || !path.StartsWith(bodyFolder)) return builtIn.LoadAsset<T>(path);
+            if (!bodies.TryGetValue(path, out GameObject body)) bodies[path] = body = RoR2.GameBodies.Make(path.Substring(bodyFolder.Length));
+            return (T)(Object)body;
+        }
     }
 
     /// <summary>Makes the blank placeholder that stands for a game or bundle asset of a type.</summary>

@@ -1,7 +1,8 @@
 /*
  * Does the mod loader's and the game's part for the plug-in: creates MainPlugin, runs its Awake,
- * runs the startup-phase methods, loads the content packs, fills the item and body catalogs,
- * fires item catalog availability, then prints what got registered.
+ * runs the startup-phase methods, loads the content packs, fills the item and body catalogs (the
+ * plug-in's bodies and the game's bodies the mod names), makes the first local user and fires item
+ * catalog availability, then prints what got registered. "play INPUT..." then plays a run (see Run).
  */
 using System;
 using System.Linq;
@@ -14,8 +15,13 @@ namespace MonsterHunter.Host
 {
     public static class Program
     {
+        /// <summary>The game's bodies that the mod names: the bosses its monster parts drop from.</summary>
+        public static readonly string[] gameBodyNames = { "MoffeinAncientWispBody", "BeetleQueen2Body", "ImpBossBody", "TitanBody", "VagrantBody" };
+        static ContentPack[] started;
+
         public static ContentPack[] Start()
         {
+            if (started != null) return started;
             MainPlugin plugin = new GameObject("MonsterHunter").AddComponent<MainPlugin>();
             plugin.Info.Location = typeof(MainPlugin).Assembly.Location;
             typeof(MainPlugin).GetMethod("Awake", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(plugin, null);
@@ -27,12 +33,22 @@ namespace MonsterHunter.Host
 
             ContentManager.LoadContentPacks();
             ItemCatalog.SetItemDefs(ContentManager.allContentPacks.SelectMany(p => p.itemDefs.ToArray()).ToArray());
-            BodyCatalog.bodyNames = ContentManager.allContentPacks.SelectMany(p => p.bodyPrefabs.ToArray()).Select(b => b.name).ToArray();
+            GameObject[] bodies = ContentManager.allContentPacks.SelectMany(p => p.bodyPrefabs.ToArray())
+                .Concat(gameBodyNames.Select(n => Resources.Load<GameObject>("Prefabs/CharacterBodies/" + n))).ToArray();
+            BodyCatalog.bodyNames = bodies.Select(b => b.name).ToArray();
+            for (int i = 0; i < bodies.Length; i++) bodies[i].GetComponent<CharacterBody>().bodyIndex = (BodyIndex)i;
+            LocalUserManager.localUsers.Add(new LocalUser());
             ItemCatalog.availability.MakeAvailable();
-            return ContentManager.allContentPacks;
+            return started = ContentManager.allContentPacks;
         }
 
-        public static void Main()
+        /// <summary>A registered body prefab by name, or the game's body of that name.</summary>
+        public static GameObject FindBodyPrefab(string name)
+        {
+            return Start().SelectMany(p => p.bodyPrefabs.ToArray()).FirstOrDefault(b => b.name == name) ?? Resources.Load<GameObject>("Prefabs/CharacterBodies/" + name);
+        }
+
+        public static void Main(string[] args)
         {
             foreach (ContentPack pack in Start())
             {
@@ -42,6 +58,7 @@ namespace MonsterHunter.Host
                     + ", effects " + pack.effectDefs.Length + ", projectiles " + pack.projectilePrefabs.Length);
             }
             Console.WriteLine("monster parts " + Modules.PartCatalog.registeredPartCount);
+            if (args.Length > 0 && args[0] == "play") Run.Play(args.Skip(1).ToArray(), Console.Out);
         }
     }
 }

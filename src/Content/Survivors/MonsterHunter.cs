@@ -54,6 +54,7 @@ namespace MonsterHunter.Content.Survivors
                 armor = 20f,
             }, typeof(MainState));
 
+            bodyPrefab.GetComponent<CharacterDeathBehavior>().deathState = new SerializableEntityStateType(typeof(SkillStates.FuckMyAss));
             bodyPrefab.AddComponent<MonsterHunterController>();
             MonsterHunterPassive passive = bodyPrefab.AddComponent<MonsterHunterPassive>();
             bodyPrefab.AddComponent<MomentumController>();

@@ -1,0 +1,117 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using MonsterHunter.Content.Components;
+using MonsterHunter.Host;
+using MonsterHunter.SkillStates.MonsterHunter.Greatsword;
+using RoR2;
+using Run = MonsterHunter.Host.Run;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MonsterHunter.Tests
+{
+    /// <summary>The greatsword hunter played through the host's run, as a player plays it.</summary>
+    public class PlayTests
+    {
+        static Run Play(string target = "BeetleQueen2Body", float distance = 3f, params (string, int)[] loadout) => new Run("RobMonsterHunterBody", target, distance, null, loadout).Wait(0.5f);
+
+        [Fact]
+        public void ConfigFileValueIsReadAtNextStart()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            string Start()
+            {
+                var host = Process.Start(new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"") { WorkingDirectory = folder, RedirectStandardOutput = true });
+                string output = host.StandardOutput.ReadToEnd();
+                host.WaitForExit();
+                return output;
+            }
+            Assert.DoesNotContain("RobSwaxeHunter", Start());
+            string file = Path.Combine(folder, "BepInEx", "config", MainPlugin.MODUID + ".cfg");
+            File.WriteAllText(file, File.ReadAllText(file).Replace("Enable Experimental Features = false", "Enable Experimental Features = true"));
+            Assert.Contains("RobMonsterHunter, RobSwaxeHunter", Start());
+        }
+
+        [Fact]
+        public void EmoteKeysEnterEmotesAndMusicToggles()
+        {
+            Run run = Play().Do("key:Alpha1").Wait(2f).Do("key:Alpha2").Wait(0.1f);
+            Assert.Equal(new[] { "MainState", "Rest", "MainState", "Taunt" }, run.Entered("Body"));
+            run.Do("move:0,1").Wait(0.1f).Do("move:0,0").Do("key:Alpha3").Wait(1f);
+            Assert.Contains("ToggleMusic", run.Entered("Weapon"));
+            Assert.True(run.hunter.GetComponent<MusicPlayer>());
+            run.Do("key:Alpha3").Wait(1f);
+            Assert.False(run.hunter.GetComponent<MusicPlayer>());
+        }
+
+        [Fact]
+        public void JumpIsRefusedDuringLockout()
+        {
+            Run run = Play().Do("hold:secondary").Wait(0.3f).Do("tap:jump").Wait(0.1f);
+            Assert.True(run.hunterBody.characterMotor.isGrounded);
+            run.Do("release:secondary").Wait(3f).Do("tap:jump").Wait(0.1f);
+            Assert.False(run.hunterBody.characterMotor.isGrounded);
+        }
+
+        [Fact]
+        public void PrimaryComboSwingsStepOneThenTwoAndHits()
+        {
+            Run run = Play().Do("hold:primary").Wait(0.1f);
+            Assert.Equal(0, ((Combo)run.Machine("Weapon").state).swingIndex);
+            run.Wait(1.3f);
+            Assert.Equal(1, ((Combo)run.Machine("Weapon").state).swingIndex);
+            run.Wait(0.5f);
+            Assert.Equal(2, run.Hits(run.target).Count);
+        }
+
+        [Fact]
+        public void SecondaryReleasesIntoSlashByStance()
+        {
+            Run standing = Play().Do("hold:secondary").Wait(0.6f).Do("release:secondary").Wait(3f);
+            Assert.Equal(new[] { "Idle", "ChargeSlash", "SlashStartup", "SlashEnd", "Idle" }, standing.Entered("Weapon"));
+            Run moving = Play(distance: 13f).Do("hold:secondary").Wait(0.7f).Do("move:0,1").Do("release:secondary").Wait(2f);
+            Assert.Equal(new[] { "ChargeSlash", "LeapSlash", "SlashEnd" }, moving.Entered("Weapon").Skip(1).Take(3));
+            Assert.Single(moving.Hits(moving.target));
+            Run airborne = Play().Do("tap:jump").Wait(0.2f).Do("hold:secondary").Wait(0.5f).Do("release:secondary").Wait(2f);
+            Assert.Equal(new[] { "ChargeSlash", "AirSlash", "SlashEnd" }, airborne.Entered("Weapon").Skip(1).Take(3));
+
+            float held = Play().Do("hold:secondary").Wait(2f).Do("release:secondary").Wait(2.5f).Hits(standing.target).Single();
+            Assert.True(held > standing.Hits(standing.target).Single());
+        }
+
+        [Fact]
+        public void TacklesAndQuickstep()
+        {
+            Run tackle = Play().Do("hold:utility").Wait(1f).Do("release:utility").Wait(1f);
+            Assert.Equal(new[] { "MainState", "ChargeTackle", "Tackle", "MainState" }, tackle.Entered("Body"));
+            Assert.Single(tackle.Hits(tackle.target));
+            Run mobile = Play("BeetleQueen2Body", 30f, ("Utility", 1)).Do("hold:utility").Wait(1f).Do("release:utility").Wait(1f);
+            Assert.Equal(new[] { "MainState", "ChargeTackleMobile", "TackleStartup", "Tackle", "TackleLanding" }, mobile.Entered("Body"));
+            Run step = Play("BeetleQueen2Body", 3f, ("Utility", 2)).Do("tap:utility").Wait(1f);
+            Assert.Equal(new[] { "MainState", "Quickstep", "MainState" }, step.Entered("Body"));
+            Run stepIntoCharge = Play("BeetleQueen2Body", 3f, ("Utility", 2)).Do("hold:secondary").Do("tap:utility").Wait(0.5f);
+            Assert.Equal(new[] { "MainState", "Quickstep", "ChargeSlash" }, stepIntoCharge.Entered("Body"));
+        }
+
+        [Fact]
+        public void MoonbreakerHitsRepeatedlyAndRefillsSecondary()
+        {
+            Run run = Play().Do("hold:secondary").Wait(0.6f).Do("release:secondary").Do("wait:2.5");
+            int stock = run.hunter.GetComponent<SkillLocator>().secondary.stock;
+            run.Do("hold:special").Wait(0.3f);
+            Assert.Equal(stock + 1, run.hunter.GetComponent<SkillLocator>().secondary.stock);
+            run.Wait(2f);
+            Assert.True(run.Hits(run.target).Count > 2);
+        }
+
+        [Fact]
+        public void HunterDiesIntoRagdollState()
+        {
+            Run run = Play().Do("hurt:500").Wait(0.1f);
+            Assert.Equal("FuckMyAss", run.Entered("Body").Last());
+        }
+    }
+}
