@@ -108,6 +108,17 @@ namespace MonsterHunter.Tests
         }
 
         [Fact]
+        public void WeaponSlotChoiceIsEquippedUnderWeaponR()
+        {
+            Run titan = Play("BeetleQueen2Body", 3f, ("Weapon", 1)).Wait(0.2f);
+            var controller = titan.hunter.GetComponent<MonsterHunterController>();
+            Assert.True(controller.HasEnchantment("RAVENOUS") && controller.HasEnchantment("ROCKSTEADY"));
+            Assert.Contains("mdlTitanSword", controller.childLocator.FindChild("WeaponR").GetChild(0).name);
+            var iron = Play("BeetleQueen2Body", 3f, ("Weapon", 0)).Wait(0.2f).hunter.GetComponent<MonsterHunterController>();
+            Assert.Empty(iron.weaponDef.enchantments);
+        }
+
+        [Fact]
         public void HunterDiesIntoRagdollState()
         {
             Run run = Play().Do("hurt:500").Wait(0.1f);

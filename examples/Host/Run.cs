@@ -151,6 +151,8 @@ namespace MonsterHunter.Host
             var run = new Run(Choice("body", "RobMonsterHunterBody"), Choice("target", "BeetleQueen2Body"), float.Parse(Choice("distance", "3"), CultureInfo.InvariantCulture), output, loadout);
             run.Wait(0.5f);
             foreach (string input in inputs.Where(i => !choices.Any(i.StartsWith))) run.Do(input);
+            var controller = run.hunter ? run.hunter.GetComponent<Content.Components.MonsterHunterController>() : null;
+            if (controller && controller.weaponDef) output.WriteLine("weapon " + controller.weaponDef.nameToken + ", enchantments " + string.Join(", ", controller.weaponDef.enchantments));
             HealthComponent health = run.hunter ? run.hunter.GetComponent<HealthComponent>() : null;
             output.WriteLine("target health " + run.targetHealth.health.ToString("0.##", CultureInfo.InvariantCulture));
             output.WriteLine("hunter health " + (health ? health.health.ToString("0.##", CultureInfo.InvariantCulture) : "gone")
