@@ -66,15 +66,15 @@ namespace RoR2
         {
             CharacterBody body = GetComponent<CharacterBody>();
             float dt = Time.fixedDeltaTime;
-            var ungrounded = Motor;
-            if (ungrounded) ungrounded.mustUngroundTime -= dt;
+            var kinematicMotor = Motor;
+            if (kinematicMotor) kinematicMotor.mustUngroundTime -= dt;
             Vector3 target = moveDirection * (body ? body.moveSpeed : 0f);
             Vector3 flat = new Vector3(velocity.x, 0f, velocity.z);
             flat = Vector3.MoveTowards(flat, new Vector3(target.x, 0f, target.z), (body ? body.baseAcceleration : 80f) * (isGrounded ? 1f : airControl) * dt);
             velocity = new Vector3(flat.x, velocity.y, flat.z);
             if (!isGrounded) velocity.y += Physics.gravity.y * dt;
             Vector3 position = transform.position + velocity * dt;
-            bool mustUnground = ungrounded && ungrounded.mustUngroundTime > 0f;
+            bool mustUnground = kinematicMotor && kinematicMotor.mustUngroundTime > 0f;
             if (position.y <= 0f && velocity.y <= 0f && !mustUnground)
             {
                 position.y = 0f;
@@ -82,7 +82,7 @@ namespace RoR2
                 isGrounded = true;
                 jumpCount = 0;
             }
-            else isGrounded = position.y > 0f || velocity.y > 0f ? false : isGrounded;
+            else if (position.y > 0f || velocity.y > 0f) isGrounded = false;
             transform.position = position;
         }
     }
