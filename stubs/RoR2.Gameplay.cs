@@ -94,13 +94,16 @@ namespace RoR2
         public bool alive => health > 0f;
         public CharacterBody body => GetComponent<CharacterBody>();
 
-        /// <summary>Hands the hit to the victim's incoming-damage receivers, takes the damage unless rejected, then reports it to the attacker's receivers; at 0 health the body dies.</summary>
+        /// <summary>Hands the hit to the victim's incoming-damage receivers, takes the damage unless rejected (putting the victim in danger and both in combat), then reports it to the attacker's receivers; at 0 health the body dies.</summary>
         public void TakeDamage(DamageInfo damageInfo)
         {
             if (!alive) return;
             foreach (IOnIncomingDamageServerReceiver receiver in GetComponents<IOnIncomingDamageServerReceiver>()) receiver.OnIncomingDamageServer(damageInfo);
             if (damageInfo.rejected) return;
             health = Mathf.Max(0f, health - damageInfo.damage);
+            if (body) body.outOfCombatStopwatch = body.outOfDangerStopwatch = 0f;
+            CharacterBody attackerBody = damageInfo.attacker ? damageInfo.attacker.GetComponent<CharacterBody>() : null;
+            if (attackerBody) attackerBody.outOfCombatStopwatch = 0f;
             var report = new DamageReport { damageInfo = damageInfo, attacker = damageInfo.attacker, victim = this, victimBody = body, damageDealt = damageInfo.damage };
             if ((damageInfo.damageType.damageType & DamageType.Stun1s) != 0 && alive) GetComponent<SetStateOnHurt>()?.SetStun(1f);
             if (damageInfo.attacker)
@@ -196,11 +199,42 @@ namespace RoR2
         }
     }
 
-    public class DotController
+    /// <summary>The dots on one victim: every 0.2 s each deals its multiplier times its attacker's damage until its time runs out; the same dot from the same attacker again starts its time anew.</summary>
+    public class DotController : MonoBehaviour
     {
         public enum DotIndex { None = -1, Bleed, Burn }
-        public static readonly List<InflictDotInfo> inflicted = new List<InflictDotInfo>();
-        public static void InflictDot(ref InflictDotInfo inflictDotInfo) => inflicted.Add(inflictDotInfo);
+        const float tickInterval = 0.2f;
+        public readonly List<InflictDotInfo> dotStacks = new List<InflictDotInfo>();
+        float tickStopwatch;
+
+        public static void InflictDot(ref InflictDotInfo inflictDotInfo)
+        {
+            InflictDotInfo dot = inflictDotInfo;
+            if (!dot.victimObject || !dot.victimObject.GetComponent<HealthComponent>()) return;
+            DotController controller = dot.victimObject.GetComponent<DotController>() ?? dot.victimObject.AddComponent<DotController>();
+            controller.dotStacks.RemoveAll(d => d.dotIndex == dot.dotIndex && d.attackerObject == dot.attackerObject);
+            controller.dotStacks.Add(dot);
+        }
+
+        public bool HasDotActive(DotIndex dotIndex) => dotStacks.Any(d => d.dotIndex == dotIndex);
+
+        void FixedUpdate()
+        {
+            if ((tickStopwatch += Time.fixedDeltaTime) < tickInterval) return;
+            tickStopwatch -= tickInterval;
+            InflictDotInfo[] ticking = dotStacks.ToArray();
+            dotStacks.Clear();
+            foreach (InflictDotInfo dot in ticking)
+            {
+                InflictDotInfo left = dot;
+                if ((left.duration -= tickInterval) > 0f) dotStacks.Add(left);
+            }
+            foreach (InflictDotInfo dot in ticking)
+            {
+                CharacterBody attackerBody = dot.attackerObject ? dot.attackerObject.GetComponent<CharacterBody>() : null;
+                GetComponent<HealthComponent>().TakeDamage(new DamageInfo { attacker = dot.attackerObject, damage = dot.damageMultiplier * (attackerBody ? attackerBody.damage : 0f), procCoefficient = 0f, position = transform.position });
+            }
+        }
     }
     public struct InflictDotInfo { public GameObject victimObject, attackerObject; public DotController.DotIndex dotIndex; public float duration, damageMultiplier; }
 

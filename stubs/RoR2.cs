@@ -169,10 +169,12 @@ namespace RoR2
         public int baseJumpCount = 1;
         public float sprintingSpeedMultiplier = 1.45f;
         public float aimTimer;
-        public float outOfCombatStopwatch;
+        /// <summary>Seconds since the body last fought, and since it was last hurt (see HealthComponent.TakeDamage).</summary>
+        public float outOfCombatStopwatch, outOfDangerStopwatch;
         public bool isSprinting;
         public bool isPlayerControlled;
-        public bool outOfCombat = true, outOfDanger = true;
+        public bool outOfCombat => outOfCombatStopwatch >= 5f;
+        public bool outOfDanger => outOfDangerStopwatch >= 7f;
         public int fakeActorCounter;
         public CharacterMaster master;
         readonly Dictionary<BuffDef, int> buffs = new Dictionary<BuffDef, int>();
@@ -203,6 +205,11 @@ namespace RoR2
         public bool HasBuff(BuffDef buffDef) => buffDef && buffs.ContainsKey(buffDef);
         public int GetBuffCount(BuffDef buffDef) => buffs.TryGetValue(buffDef, out int n) ? n : 0;
         public void Jump() => OnJump?.Invoke();
+        private void FixedUpdate()
+        {
+            outOfCombatStopwatch += Time.fixedDeltaTime;
+            outOfDangerStopwatch += Time.fixedDeltaTime;
+        }
         private void Start()
         {
             HealthComponent health = healthComponent;

@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using MonsterHunter.Content.Components;
+using MonsterHunter.Content.Enchantments;
 using MonsterHunter.Host;
 using MonsterHunter.SkillStates.MonsterHunter.Greatsword;
 using RoR2;
@@ -123,6 +124,72 @@ namespace MonsterHunter.Tests
         {
             Run run = Play().Do("hurt:500").Wait(0.1f);
             Assert.Equal("FuckMyAss", run.Entered("Body").Last());
+        }
+
+        [Fact]
+        public void FireAspectBurnsTheTarget()
+        {
+            Run run = Play("BeetleQueen2Body", 3f, ("Weapon", 2)).Do("tap:primary").Wait(0.5f);
+            Assert.True(run.target.GetComponent<DotController>().HasDotActive(DotController.DotIndex.Burn));
+            float afterHit = run.targetHealth.health;
+            Assert.True(run.Wait(0.5f).targetHealth.health < afterHit);
+        }
+
+        [Fact]
+        public void LootingDropsOnePartOncePerBoss()
+        {
+            Run Loot(string target)
+            {
+                Run run = Play(target);
+                EnchantmentCatalog.GetEnchantmentDef(EnchantmentCatalog.Looting).OnApplied(run.hunter.GetComponent<MonsterHunterController>());
+                run.Do("hold:primary").Wait(2f);
+                Assert.True(run.Hits(run.target).Count > 1);
+                return run;
+            }
+            Run boss = Loot("BeetleQueen2Body");
+            Assert.True(boss.target.GetComponent<CharacterBody>().HasBuff(Content.Survivors.MonsterHunter.lootedBuff));
+            Assert.Equal(boss.target.transform.position, Object.FindObjectsOfType<MonsterPartInteraction>().Single().transform.position);
+            Loot("LemurianBody");
+            Assert.Empty(Object.FindObjectsOfType<MonsterPartInteraction>());
+        }
+
+        [Fact]
+        public void GritGainedFromDamageDrainsOutOfDanger()
+        {
+            Run run = Play().Do("hurt:40").Wait(0.1f);
+            GritHandler grit = run.hunter.GetComponent<GritHandler>();
+            Assert.Equal(0.25f, grit.grit, 3);
+            run.Do("hurt:100").Wait(0.1f);
+            Assert.Equal(0.5f, grit.grit, 3);
+            run.Wait(9.5f);
+            Assert.Equal(0.5f, grit.grit, 3);
+            run.Wait(2.5f);
+            Assert.Equal(0f, grit.grit);
+        }
+
+        [Fact]
+        public void ChargedHitSpendsGritAsRegenOrAtOnceWithRavenous()
+        {
+            Run iron = Play().Do("hurt:40").Do("hold:secondary").Wait(2f).Do("release:secondary").Wait(0.6f);
+            Assert.Equal(0f, iron.hunter.GetComponent<GritHandler>().grit);
+            float healing = iron.hunter.GetComponent<HealthComponent>().health;
+            Assert.True(healing < 160f && iron.Wait(3f).hunter.GetComponent<HealthComponent>().health > healing);
+            iron.Do("hurt:40").Wait(0.1f);
+            Assert.Equal(0f, iron.hunter.GetComponent<GritHandler>().grit);
+
+            Run titan = Play("BeetleQueen2Body", 3f, ("Weapon", 1)).Do("hurt:40").Do("hold:secondary").Wait(2f).Do("release:secondary").Wait(0.6f);
+            Assert.Equal(160f, titan.hunter.GetComponent<HealthComponent>().health);
+        }
+
+        [Fact]
+        public void MissileDamageMultiplierStacksPastTheFirstMissile()
+        {
+            Run run = Play();
+            Assert.Equal(1f, MainPlugin.GetICBMDamageMult(run.target.GetComponent<CharacterBody>()));
+            run.hunterBody.inventory.GiveItem(DLC1Content.Items.MoreMissile);
+            Assert.Equal(1f, MainPlugin.GetICBMDamageMult(run.hunterBody));
+            run.hunterBody.inventory.GiveItem(DLC1Content.Items.MoreMissile, 2);
+            Assert.Equal(2f, MainPlugin.GetICBMDamageMult(run.hunterBody));
         }
     }
 }

@@ -1,8 +1,9 @@
 /*
  * Does the mod loader's and the game's part for the plug-in: creates MainPlugin, runs its Awake,
  * runs the startup-phase methods, loads the content packs, fills the item and body catalogs (the
- * plug-in's bodies and the game's bodies the mod names), makes the first local user and fires item
- * catalog availability, then prints what got registered. "play INPUT..." then plays a run (see Run).
+ * plug-in's items and bodies and the game's items and bodies the mod names), makes the first local
+ * user and fires item catalog availability, then prints what got registered. "play INPUT..." then
+ * plays a run (see Run).
  */
 using System;
 using System.Linq;
@@ -32,7 +33,7 @@ namespace MonsterHunter.Host
             }
 
             ContentManager.LoadContentPacks();
-            ItemCatalog.SetItemDefs(ContentManager.allContentPacks.SelectMany(p => p.itemDefs.ToArray()).ToArray());
+            ItemCatalog.SetItemDefs(ContentManager.allContentPacks.SelectMany(p => p.itemDefs.ToArray()).Concat(new[] { RoR2Content.Items.FlatHealth, DLC1Content.Items.MoreMissile }).ToArray());
             GameObject[] bodies = ContentManager.allContentPacks.SelectMany(p => p.bodyPrefabs.ToArray())
                 .Concat(gameBodyNames.Select(n => Resources.Load<GameObject>("Prefabs/CharacterBodies/" + n))).ToArray();
             BodyCatalog.bodyNames = bodies.Select(b => b.name).ToArray();
