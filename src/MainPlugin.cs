@@ -3,8 +3,8 @@
  * logging, assets, camera parameters, entity states, projectiles, language tokens, enchantments,
  * weapons, network message types, then the characters, then the content packs. The experimental
  * switch-axe character is only built when its config flag is on. A later hook re-runs part catalog
- * setup once the item catalog is available. A static helper turns a missile item count into a
- * damage multiplier.
+ * setup once the item catalog is available, and each HUD gets the mod's part and tooltip elements.
+ * A static helper turns a missile item count into a damage multiplier.
  */
 using BepInEx;
 using MonsterHunter.Content.Survivors;
@@ -144,7 +144,19 @@ namespace MonsterHunter
 
         private void Hook()
         {
+            On.RoR2.UI.HUD.Awake += HUD_Awake;
+        }
 
+        /// <summary>
+        /// Gives each HUD the part notification cards, a panel per monster part and the charged
+        /// slash tooltip on the secondary skill's icon.
+        /// </summary>
+        private void HUD_Awake(On.RoR2.UI.HUD.orig_Awake orig, RoR2.UI.HUD self)
+        {
+            orig(self);
+            self.gameObject.AddComponent<Content.Components.UI.MonsterPartNotificationHandler>();
+            foreach (var part in Modules.PartCatalog._partInstances.Values) Instantiate(part.hudElementPrefab, self.mainContainer.transform);
+            self.skillIcons[1].gameObject.AddComponent<Content.Components.UI.ChargeSlashTooltipModifier>().hud = self;
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 // Stand-in for the game's character body prefabs, which can't be had here. Every body is made the
 // same plain way, with the components a game body carries: its "Body" and "Weapon" state machines,
-// skill locator, motor, input bank, health, team, death behaviour and a blank placeholder model
+// skill locator, motor, input bank, interactor, health, team, death behaviour and a blank placeholder model
 // whose "MainHurtbox" child is the body's hurt box. Its stats are plain defaults.
 using EntityStates;
 using KinematicCharacterController;
@@ -32,6 +32,7 @@ namespace RoR2
             body.AddComponent<SkillLocator>();
             body.AddComponent<CameraTargetParams>();
             body.AddComponent<SetStateOnHurt>();
+            body.AddComponent<Interactor>();
 
             EntityStateMachine bodyMachine = body.AddComponent<EntityStateMachine>();
             bodyMachine.customName = "Body";

@@ -106,6 +106,23 @@ namespace RoR2
     [AttributeUsage(AttributeTargets.Method)]
     public class ConCommandAttribute : Attribute { public string commandName, helpText; public ConVarFlags flags; }
 
+    /// <summary>The game's console: runs a typed line's command, found among the loaded assemblies' [ConCommand] methods, with the words after its name.</summary>
+    public class Console
+    {
+        public static readonly Console instance = new Console();
+        Dictionary<string, System.Reflection.MethodInfo> commands;
+
+        public void SubmitCmd(string cmd)
+        {
+            commands = commands ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                .Where(m => m.GetCustomAttributes(typeof(ConCommandAttribute), false).Length > 0).ToDictionary(m => ((ConCommandAttribute)m.GetCustomAttributes(typeof(ConCommandAttribute), false)[0]).commandName);
+            string[] words = cmd.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return;
+            if (commands.TryGetValue(words[0], out var command)) command.Invoke(null, new object[] { new ConCommandArgs { userArgs = words.Skip(1).ToList() } });
+            else Debug.Log("Unknown command \"" + words[0] + "\"");
+        }
+    }
+
     /// <summary>The words typed after a console command's name.</summary>
     public struct ConCommandArgs
     {
@@ -132,6 +149,15 @@ namespace RoR2
 
     public class Interactor : MonoBehaviour
     {
+        public float maxInteractionDistance = 3f;
+
+        /// <summary>Asks each interactable within reach whether it is available, every frame, as the game does to pick what to highlight.</summary>
+        private void FixedUpdate()
+        {
+            foreach (MonoBehaviour behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+                if (behaviour is IInteractable interactable && Vector3.Distance(behaviour.transform.position, transform.position) <= maxInteractionDistance) interactable.GetInteractability(this);
+        }
+
         public void AttemptInteraction(GameObject interactableObject)
         {
             if (!interactableObject) return;
@@ -197,7 +223,38 @@ namespace RoR2
 
 namespace RoR2.UI
 {
-    public class HUD : MonoBehaviour { public GameObject targetBodyObject; }
+    /// <summary>The player's HUD: a main container and the four skill icons, made in Awake inside the hooks on it; each frame the icons show the target body's skills.</summary>
+    public class HUD : MonoBehaviour
+    {
+        public GameObject targetBodyObject, mainContainer;
+        public SkillIcon[] skillIcons = new SkillIcon[0];
+
+        private void Awake() => On.RoR2.UI.HUD.Run(self =>
+        {
+            self.mainContainer = new GameObject("MainContainer");
+            self.mainContainer.transform.SetParent(self.transform);
+            self.skillIcons = Enumerable.Range(0, 4).Select(i => new GameObject("Skill" + (i + 1), typeof(TooltipProvider)).AddComponent<SkillIcon>()).ToArray();
+            foreach (SkillIcon icon in self.skillIcons) icon.transform.SetParent(self.mainContainer.transform);
+        }, this);
+
+        private void Update()
+        {
+            SkillLocator skills = targetBodyObject ? targetBodyObject.GetComponent<SkillLocator>() : null;
+            for (int i = 0; i < skillIcons.Length; i++) skillIcons[i].targetSkill = skills ? new[] { skills.primary, skills.secondary, skills.utility, skills.special }[i] : null;
+        }
+    }
+    /// <summary>A skill's icon, whose tooltip shows the skill's name and description.</summary>
+    public class SkillIcon : MonoBehaviour
+    {
+        public GenericSkill targetSkill;
+        private void Update()
+        {
+            TooltipProvider tooltip = GetComponent<TooltipProvider>();
+            if (!targetSkill || !targetSkill.skillDef) return;
+            tooltip.titleToken = targetSkill.skillDef.skillNameToken;
+            tooltip.bodyToken = targetSkill.skillDef.skillDescriptionToken;
+        }
+    }
     public class HudElement : MonoBehaviour { public GameObject targetBodyObject; }
     public class CrosshairController : MonoBehaviour { public HudElement hudElement => GetComponent<HudElement>(); }
     public class MoneyText : MonoBehaviour { public int targetValue; }

@@ -325,6 +325,15 @@ namespace RoR2
         public bool canSave;
         public int saveRequests;
         public void RequestEventualSave() => saveRequests++;
+        /// <summary>Copies the profile's settings to another, inside the hooks on it.</summary>
+        public static void Copy(UserProfile src, UserProfile dest) => On.RoR2.UserProfile.Run((s, d) => d.canSave = s.canSave, src, dest);
+    }
+
+    /// <summary>A profile as an XML document with a UserProfile root, inside the hooks on it; the mod's hooks add their own elements.</summary>
+    public static class XmlUtility
+    {
+        public static System.Xml.Linq.XDocument ToXml(UserProfile userProfile) => On.RoR2.XmlUtility.Run(p => new System.Xml.Linq.XDocument(new System.Xml.Linq.XElement("UserProfile")), userProfile);
+        public static UserProfile FromXml(System.Xml.Linq.XDocument doc) => On.RoR2.XmlUtility.Run(d => d.Root?.Name == "UserProfile" ? new UserProfile() : null, doc);
     }
     public class SaveSystem { public virtual void Save(UserProfile profile, bool blocking) { } }
     public static class PlatformSystems { public static SaveSystem saveSystem; }

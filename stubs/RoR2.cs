@@ -288,11 +288,27 @@ namespace RoR2.Orbs
         public virtual void OnArrival() { }
     }
 
-    /// <summary>Orbs arrive as soon as they are added: nothing flies here.</summary>
-    public class OrbManager
+    /// <summary>Orbs arrive when their duration has passed; nothing flies here.</summary>
+    public class OrbManager : MonoBehaviour
     {
-        public static OrbManager instance = new OrbManager();
-        public void AddOrb(Orb orb) { orb.Begin(); orb.OnArrival(); }
+        static OrbManager current;
+        public static OrbManager instance => current ? current : current = new GameObject("OrbManager").AddComponent<OrbManager>();
+        readonly List<(Orb orb, float arrival)> travelling = new List<(Orb, float)>();
+
+        public void AddOrb(Orb orb)
+        {
+            orb.Begin();
+            travelling.Add((orb, Time.time + orb.duration));
+        }
+
+        private void FixedUpdate()
+        {
+            foreach (var arrived in travelling.Where(t => t.arrival <= Time.time).ToArray())
+            {
+                travelling.Remove(arrived);
+                arrived.orb.OnArrival();
+            }
+        }
     }
 }
 

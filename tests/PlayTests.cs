@@ -17,23 +17,29 @@ namespace MonsterHunter.Tests
     /// <summary>The greatsword hunter played through the host's run, as a player plays it.</summary>
     public class PlayTests
     {
-        static Run Play(string target = "BeetleQueen2Body", float distance = 3f, params (string, int)[] loadout) => new Run("RobMonsterHunterBody", target, distance, null, loadout).Wait(0.5f);
+        internal static Run Play(string target = "BeetleQueen2Body", float distance = 3f, params (string, int)[] loadout) => new Run("RobMonsterHunterBody", target, distance, null, loadout).Wait(0.5f);
+
+        /// <summary>Runs the host as its own process in a folder with the given command line, and returns what it printed.</summary>
+        internal static string Host(string folder, params string[] args)
+        {
+            var start = new ProcessStartInfo("dotnet") { WorkingDirectory = folder, RedirectStandardOutput = true };
+            foreach (string arg in args.Prepend(typeof(Program).Assembly.Location)) start.ArgumentList.Add(arg);
+            var host = Process.Start(start);
+            string output = host.StandardOutput.ReadToEnd();
+            host.WaitForExit();
+            return output;
+        }
+
+        internal static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
 
         [Fact]
         public void ConfigFileValueIsReadAtNextStart()
         {
-            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            string Start()
-            {
-                var host = Process.Start(new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"") { WorkingDirectory = folder, RedirectStandardOutput = true });
-                string output = host.StandardOutput.ReadToEnd();
-                host.WaitForExit();
-                return output;
-            }
-            Assert.DoesNotContain("RobSwaxeHunter", Start());
+            string folder = NewFolder();
+            Assert.DoesNotContain("RobSwaxeHunter", Host(folder));
             string file = Path.Combine(folder, "BepInEx", "config", MainPlugin.MODUID + ".cfg");
             File.WriteAllText(file, File.ReadAllText(file).Replace("Enable Experimental Features = false", "Enable Experimental Features = true"));
-            Assert.Contains("RobMonsterHunter, RobSwaxeHunter", Start());
+            Assert.Contains("RobMonsterHunter, RobSwaxeHunter", Host(folder));
         }
 
         [Fact]
@@ -140,7 +146,7 @@ namespace MonsterHunter.Tests
         {
             Run Loot(string target)
             {
-                Run run = Play(target);
+                Run run = Play(target, 5f); // beyond the hunter's reach, so the pickup stays
                 EnchantmentCatalog.GetEnchantmentDef(EnchantmentCatalog.Looting).OnApplied(run.hunter.GetComponent<MonsterHunterController>());
                 run.Do("hold:primary").Wait(2f);
                 Assert.True(run.Hits(run.target).Count > 1);

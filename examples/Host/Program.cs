@@ -2,12 +2,15 @@
  * Does the mod loader's and the game's part for the plug-in: creates MainPlugin, runs its Awake,
  * runs the startup-phase methods, loads the content packs, fills the item and body catalogs (the
  * plug-in's items and bodies and the game's items and bodies the mod names), makes the first local
- * user and fires item catalog availability, then prints what got registered. "play INPUT..." then
- * plays a run (see Run).
+ * user with the profile read from profile.xml in the working folder, fires item catalog
+ * availability, then prints what got registered. "play INPUT..." then plays a run (see Run); any
+ * other arguments are console command lines, run in order. At the end the profile is written back.
  */
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using RoR2;
 using RoR2.ContentManagement;
 using UnityEngine;
@@ -18,6 +21,7 @@ namespace MonsterHunter.Host
     {
         /// <summary>The game's bodies that the mod names: the bosses its monster parts drop from.</summary>
         public static readonly string[] gameBodyNames = { "MoffeinAncientWispBody", "BeetleQueen2Body", "ImpBossBody", "TitanBody", "VagrantBody" };
+        public const string profileFile = "profile.xml";
         static ContentPack[] started;
 
         public static ContentPack[] Start()
@@ -38,7 +42,7 @@ namespace MonsterHunter.Host
                 .Concat(gameBodyNames.Select(n => Resources.Load<GameObject>("Prefabs/CharacterBodies/" + n))).ToArray();
             BodyCatalog.bodyNames = bodies.Select(b => b.name).ToArray();
             for (int i = 0; i < bodies.Length; i++) bodies[i].GetComponent<CharacterBody>().bodyIndex = (BodyIndex)i;
-            LocalUserManager.localUsers.Add(new LocalUser());
+            LocalUserManager.localUsers.Add(new LocalUser { userProfile = File.Exists(profileFile) ? XmlUtility.FromXml(XDocument.Load(profileFile)) : new UserProfile() });
             ItemCatalog.availability.MakeAvailable();
             return started = ContentManager.allContentPacks;
         }
@@ -53,13 +57,15 @@ namespace MonsterHunter.Host
         {
             foreach (ContentPack pack in Start())
             {
-                Console.WriteLine(pack.identifier + ": " + string.Join(", ", pack.survivorDefs.ToArray().Select(s => s.cachedName)));
-                Console.WriteLine("  bodies " + pack.bodyPrefabs.Length + ", skills " + pack.skillDefs.Length + ", skill families " + pack.skillFamilies.Length
+                System.Console.WriteLine(pack.identifier + ": " + string.Join(", ", pack.survivorDefs.ToArray().Select(s => s.cachedName)));
+                System.Console.WriteLine("  bodies " + pack.bodyPrefabs.Length + ", skills " + pack.skillDefs.Length + ", skill families " + pack.skillFamilies.Length
                     + ", states " + pack.entityStateTypes.Length + ", buffs " + pack.buffDefs.Length + ", items " + pack.itemDefs.Length
                     + ", effects " + pack.effectDefs.Length + ", projectiles " + pack.projectilePrefabs.Length);
             }
-            Console.WriteLine("monster parts " + Modules.PartCatalog.registeredPartCount);
-            if (args.Length > 0 && args[0] == "play") Run.Play(args.Skip(1).ToArray(), Console.Out);
+            System.Console.WriteLine("monster parts " + Modules.PartCatalog.registeredPartCount);
+            if (args.Length > 0 && args[0] == "play") Run.Play(args.Skip(1).ToArray(), System.Console.Out);
+            else foreach (string command in args) RoR2.Console.instance.SubmitCmd(command);
+            XmlUtility.ToXml(LocalUserManager.GetFirstLocalUser().userProfile).Save(profileFile);
         }
     }
 }

@@ -1,6 +1,6 @@
 /*
  * The game's part of a run: spawns a registered body for the first local user (with a master
- * holding its inventory) and a target body of the monster team in front of it (3 units unless
+ * holding its inventory and a HUD that follows it) and a target body of the monster team in front of it (3 units unless
  * chosen), then steps
  * time at the fixed rate while it feeds the player's inputs to the body's input bank, as the
  * game's player controller does. The mod's model art is absent, so the blank model is given the
@@ -32,6 +32,7 @@ namespace MonsterHunter.Host
         static Run current;
 
         public readonly GameObject hunter, target;
+        public readonly RoR2.UI.HUD hud;
         public readonly List<string> log = new List<string>();
         readonly Dictionary<string, bool> held = new Dictionary<string, bool>();
         Vector3 move;
@@ -59,6 +60,8 @@ namespace MonsterHunter.Host
             body.isPlayerControlled = true;
             body.master = new GameObject("PlayerMaster", typeof(CharacterMaster), typeof(Inventory)).GetComponent<CharacterMaster>();
             LocalUserManager.GetFirstLocalUser().cachedBody = body;
+            hud = new GameObject("HUD").AddComponent<RoR2.UI.HUD>();
+            hud.targetBodyObject = hunter;
             Transform model = body.modelLocator.modelTransform;
             foreach (string groupName in hitBoxGroupNames)
             {

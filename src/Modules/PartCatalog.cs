@@ -90,7 +90,7 @@ namespace MonsterHunter.Modules
         /// Holds one instance per part class, created in Initalize; grant and count calls go
         /// through that instance's AddPart and GetNumbedOfOwnedPart.
         /// </summary>
-        private static readonly Dictionary<Type, BaseMonsterPart> _partInstances = new Dictionary<Type, BaseMonsterPart>();
+        internal static readonly Dictionary<Type, BaseMonsterPart> _partInstances = new Dictionary<Type, BaseMonsterPart>();
         private static Dictionary<Type, PartIndex> _typeToPartIndex = new Dictionary<Type, PartIndex>();
         private static Dictionary<PartIndex, Type> _partIndexToType = new Dictionary<PartIndex, Type>();
 

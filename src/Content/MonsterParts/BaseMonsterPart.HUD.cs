@@ -1,6 +1,7 @@
 /*
- * The part's HUD panel: an inactive prefab with the part's icon and a money-style counter that a
- * MonsterPartPanelController keeps at the local user's count of this part.
+ * The part's HUD panel: a prefab with the part's icon and a money-style counter that a
+ * MonsterPartPanelController keeps at the local user's count of this part; MainPlugin puts a copy
+ * of it in each HUD.
  */
 using RoR2.UI;
 using UnityEngine;
@@ -15,7 +16,6 @@ namespace MonsterHunter.Content.MonsterParts
         private void CreateHUDElement()
         {
             hudElementPrefab = new GameObject(GetType().Name + "Panel");
-            hudElementPrefab.SetActive(false);
             hudElementPrefab.AddComponent<Image>().sprite = partIcon;
             hudElementPrefab.AddComponent<MoneyText>();
             hudElementPrefab.AddComponent<MonsterPartPanelController>().partToTrack = this;

@@ -37,7 +37,7 @@ namespace MonsterHunter.Content.Components.UI
                 if (target && target.healthComponent)
                 {
                     // Only the tooltip whose title token matches the secondary skill is rewritten.
-                    if (tooltipProvider.titleToken == "ROB_MONSTERHUNTER_BODY_SECONDARY_NAME")
+                    if (tooltipProvider.titleToken == "ROB_MONSTERHUNTER_BODY_SECONDARY_CHARGESLASH_NAME")
                     {
                         // For example, base 100 with 30 per level at level 3 gives b = 160. With
                         // 240 combined health the bonus is 80, num is 1.5, and the text reads
