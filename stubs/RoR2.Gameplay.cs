@@ -1,8 +1,9 @@
 // Stand-in for the game's combat, effect, item and catalog types (RoR2), which can't be had here.
 // An overlap attack hits the hurt boxes of the scene that lie inside its hit boxes (positions and
 // scale only), a blast those within its radius; damage goes through HealthComponent.TakeDamage to
-// the victim's and attacker's receivers, and a body that dies enters its death state. Effects and
-// overlays are recorded but never shown, and the catalogs hold what is registered with them.
+// the victim's and attacker's receivers, and a body that dies enters its death state; dots tick on
+// their victim. A user profile is an XML document with a plain root. Effects and overlays are
+// recorded but never shown, and the catalogs hold what is registered with them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
