@@ -1,6 +1,6 @@
 // Stand-in for the game's character body prefabs, which can't be had here. Every body is made the
 // same plain way, with the components a game body carries: its "Body" and "Weapon" state machines,
-// skill locator, motor, input bank, interactor, health, team, death behaviour and a blank placeholder model
+// skill locator, rigidbody (mass 100), motor, input bank, interactor, health, team, death behaviour and a blank placeholder model
 // whose "MainHurtbox" child is the body's hurt box. Its stats are plain defaults.
 using EntityStates;
 using KinematicCharacterController;
@@ -24,6 +24,7 @@ namespace RoR2
             characterBody.baseAcceleration = 80f;
             characterBody.baseJumpPower = 15f;
             characterBody.baseAttackSpeed = 1f;
+            body.AddComponent<Rigidbody>().mass = 100f;
             body.AddComponent<KinematicCharacterMotor>();
             body.AddComponent<CharacterMotor>();
             body.AddComponent<CharacterDirection>();

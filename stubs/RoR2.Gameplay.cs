@@ -1,9 +1,10 @@
 // Stand-in for the game's combat, effect, item and catalog types (RoR2), which can't be had here.
 // An overlap attack hits the hurt boxes of the scene that lie inside its hit boxes (positions and
-// scale only), a blast those within its radius; damage goes through HealthComponent.TakeDamage to
-// the victim's and attacker's receivers, and a body that dies enters its death state; dots tick on
-// their victim. A user profile is an XML document with a plain root. Effects and overlays are
-// recorded but never shown, and the catalogs hold what is registered with them.
+// scale only), its force pushing away from the attacker, a blast those within its radius; damage goes
+// through HealthComponent.TakeDamage to the victim's and attacker's receivers, and a body that
+// dies enters its death state; dots tick on their victim. A user profile is an XML document with
+// a plain root. Effects and overlays are recorded but never shown, and the catalogs hold what is
+// registered with them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -159,14 +160,15 @@ namespace RoR2
             {
                 if (ignored.Contains(hurtBox.healthComponent) || hits.Any(h => h.hurtBox.healthComponent == hurtBox.healthComponent)) continue;
                 if (!boxes.Any(b => b && b.gameObject.activeInHierarchy && b.Contains(hurtBox.transform.position))) continue;
-                hits.Add(new OverlapInfo { hurtBox = hurtBox, hitPosition = hurtBox.transform.position, pushDirection = forceVector });
+                Vector3 away = attacker ? hurtBox.transform.position - attacker.transform.position : Vector3.zero;
+                hits.Add(new OverlapInfo { hurtBox = hurtBox, hitPosition = hurtBox.transform.position, pushDirection = away.normalized });
             }
             modifyOutgoingOverlapInfoCallback?.Invoke(hits);
             foreach (OverlapInfo hit in hits)
             {
                 ignored.Add(hit.hurtBox.healthComponent);
                 hitResults?.Add(hit.hurtBox);
-                hit.hurtBox.healthComponent.TakeDamage(new DamageInfo { attacker = attacker, inflictor = inflictor, damage = damage, crit = isCrit, procCoefficient = procCoefficient, damageType = damageType, position = hit.hitPosition, force = forceVector });
+                hit.hurtBox.healthComponent.TakeDamage(new DamageInfo { attacker = attacker, inflictor = inflictor, damage = damage, crit = isCrit, procCoefficient = procCoefficient, damageType = damageType, position = hit.hitPosition, force = forceVector + pushAwayForce * hit.pushDirection });
             }
             return hits.Count > 0;
         }

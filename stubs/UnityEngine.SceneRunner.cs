@@ -1,7 +1,8 @@
 // Stand-in for Unity's player loop, which can't be had here. Once Play is called, objects made or
 // instantiated belong to the running scene: their scripts get Awake and OnEnable when they come
 // in, Start before their first frame, FixedUpdate, due Invokes, Update and LateUpdate on each
-// Step, and OnDisable and OnDestroy when destroyed. Prefabs and assets stay out of the scene.
+// Step, and OnDisable and OnDestroy when destroyed. Instantiate copies serializable classes by
+// value and points the copy's references into the copy. Prefabs and assets stay out of the scene.
 // Time advances by the fixed step on each Step; nothing is simulated or rendered.
 using System;
 using System.Collections.Generic;
@@ -15,6 +16,7 @@ namespace UnityEngine
         public static bool playing { get; private set; }
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly MethodInfo MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         /// <summary>Starts play mode: objects made from now on are in the scene.</summary>
         public static void Play() => playing = true;
@@ -99,6 +101,13 @@ namespace UnityEngine
         static object Remapped(object value, Dictionary<Object, Object> map)
         {
             if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : value;
+            if (value != null && value.GetType().IsClass && value.GetType().IsSerializable && value.GetType().Assembly != typeof(object).Assembly && !(value is Delegate))
+            {
+                // A serializable class is copied by value, as Unity serializes it, with its references remapped.
+                object copy = MemberwiseClone.Invoke(value, null);
+                foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) f.SetValue(copy, Remapped(f.GetValue(value), map));
+                return copy;
+            }
             if (value is Array array && !array.GetType().GetElementType().IsPrimitive)
             {
                 Type element = array.GetType().GetElementType();

@@ -16,7 +16,7 @@ namespace MonsterHunter.Tests
         {
             ContentPack pack = Program.Start().Single(p => p.identifier == MainPlugin.MODUID);
 
-            SurvivorDef survivor = pack.survivorDefs.ToArray().Single();
+            SurvivorDef survivor = pack.survivorDefs.ToArray().Single(s => s.cachedName == "RobMonsterHunter");
             Assert.Equal("RobMonsterHunter", survivor.cachedName);
             Assert.Same(survivor.bodyPrefab, pack.bodyPrefabs[0]);
 

@@ -30,6 +30,10 @@ namespace MonsterHunter.Host
             MainPlugin plugin = new GameObject("MonsterHunter").AddComponent<MainPlugin>();
             plugin.Info.Location = typeof(MainPlugin).Assembly.Location;
             typeof(MainPlugin).GetMethod("Awake", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(plugin, null);
+            // The bundle's counter hurt box is a blank placeholder here; give it what the mod's code
+            // implies it holds: a hurt box of its own health, which its SwaxeCounterHurtBox guards.
+            GameObject counter = Modules.MonsterHunterAssets.counterHurtBoxPrefab;
+            counter.AddComponent<HurtBox>().healthComponent = counter.AddComponent<HealthComponent>();
 
             foreach (MethodInfo method in typeof(MainPlugin).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
             {

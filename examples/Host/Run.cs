@@ -9,8 +9,8 @@
  *
  * Inputs, taken in order: hold:BUTTON, release:BUTTON, tap:BUTTON (BUTTON is primary, secondary,
  * utility, special, jump or sprint), move:X,Z (move input, 0,0 to stop), key:KEYCODE (a key down
- * for one frame), wait:SECONDS, hurt:AMOUNT (the target hits the hunter). Before the first input:
- * body:NAME, target:NAME and distance:UNITS choose the bodies and the target's distance, and
+ * for one frame), wait:SECONDS, hurt:AMOUNT (the target's shot hits the hunter). Before the first
+ * input: body:NAME, target:NAME and distance:UNITS choose the bodies and the target's distance, and
  * skill:SLOT=INDEX the variant the user's loadout picks in a skill slot of the body (SLOT is the
  * slot's skill name: Primary, Secondary, Utility, Special, Weapon).
  */
@@ -139,10 +139,18 @@ namespace MonsterHunter.Host
                 case "move": string[] xz = value.Split(','); move = new Vector3(float.Parse(xz[0], CultureInfo.InvariantCulture), 0f, float.Parse(xz[1], CultureInfo.InvariantCulture)); break;
                 case "key": Input.pressed.Add((KeyCode)Enum.Parse(typeof(KeyCode), value)); Frame(); break;
                 case "wait": Wait(float.Parse(value, CultureInfo.InvariantCulture)); break;
-                case "hurt": hunter.GetComponent<HealthComponent>().TakeDamage(new DamageInfo { attacker = target, damage = float.Parse(value, CultureInfo.InvariantCulture) }); break;
+                case "hurt": Shoot(float.Parse(value, CultureInfo.InvariantCulture)); break;
                 default: throw new ArgumentException("unknown input " + input);
             }
             return this;
+        }
+
+        /// <summary>The target's shot at the hunter: it meets the outermost hurt box at the hunter's main one, the last laid there.</summary>
+        void Shoot(float damage)
+        {
+            Vector3 at = Util.FindBodyMainHurtBox(hunterBody).transform.position;
+            HurtBox hurtBox = UnityEngine.Object.FindObjectsOfType<HurtBox>().Last(h => h.healthComponent && Vector3.Distance(h.transform.position, at) < 0.01f);
+            hurtBox.healthComponent.TakeDamage(new DamageInfo { attacker = target, damage = damage, position = at });
         }
 
         /// <summary>The command line's run: chooses the bodies, plays the inputs and prints the outcome.</summary>

@@ -1,13 +1,15 @@
 /*
  * The greatsword hunter. CreateCharacter builds its body from the Commando body with the hunter's
  * components and skills: a stepped combo, the charged slash that spends secondary stock, tackles and
- * the quickstep on utility, Moonbreaker on special, and a weapon slot holding one skill per weapon
- * in the catalog. It also makes the looted buff and the survivor entry. The part lists and the
+ * the quickstep on utility, Moonbreaker on special, and a weapon slot holding one skill per
+ * greatsword. It also makes the looted buff and the survivor entry. The part lists and the
  * part drop for the looting enchantment live here too.
  */
 using EntityStates;
 using MonsterHunter.Content.Components;
 using MonsterHunter.Content.Greatswords;
+using MonsterHunter.Content.Weapons;
+using MonsterHunter.Content.Weapons.Greatsword;
 using MonsterHunter.Modules;
 using MonsterHunter.SkillStates.MonsterHunter;
 using MonsterHunter.SkillStates.MonsterHunter.Greatsword;
@@ -64,7 +66,7 @@ namespace MonsterHunter.Content.Survivors
 
             Skills.CreateSkillFamilies(bodyPrefab);
             passive.weaponSkillSlot = Skills.CreateGenericSkillWithSkillFamily(bodyPrefab, "Weapon");
-            foreach (WeaponDef weapon in WeaponCatalog.weaponDefs)
+            foreach (WeaponDef weapon in new[] { BaseWeapon<IronGreatsword>.instance.weaponDef, BaseWeapon<TitanSword>.instance.weaponDef, BaseWeapon<MagmaWormGreatsword>.instance.weaponDef })
             {
                 Skills.AddSkillToFamily(passive.weaponSkillSlot.skillFamily, Skills.CreateWeaponSkillDef(weapon));
             }

@@ -1,11 +1,14 @@
 /*
  * The experimental switch-axe hunter. CreateCharacter binds the tuning values its states read
- * from the config file, then builds its body from the Commando body with two skill sets: the axe
- * set fills the visible slots, and the hidden sword set is what SwaxeSwapComponent swaps in.
+ * from the config file, then builds its body from the Commando body with a weapon slot holding the
+ * switch-axes and two skill sets: the axe set fills the visible slots, and the hidden sword set is
+ * what SwaxeSwapComponent swaps in.
  */
 using BepInEx.Configuration;
 using EntityStates;
 using MonsterHunter.Content.Components;
+using MonsterHunter.Content.Weapons;
+using MonsterHunter.Content.Weapons.Swaxe;
 using MonsterHunter.Modules;
 using MonsterHunter.SkillStates.MonsterHunter;
 using MonsterHunter.SkillStates.SwaxeHunterStates.Swaxe;
@@ -57,11 +60,15 @@ namespace MonsterHunter.Content.Survivors
             }, typeof(MainState));
 
             bodyPrefab.AddComponent<MonsterHunterController>();
-            bodyPrefab.AddComponent<MonsterHunterPassive>();
+            MonsterHunterPassive passive = bodyPrefab.AddComponent<MonsterHunterPassive>();
             bodyPrefab.AddComponent<MomentumController>();
+            bodyPrefab.AddComponent<SwaxeCounterReporter>();
             SwaxeSwapComponent swap = bodyPrefab.AddComponent<SwaxeSwapComponent>();
 
             Skills.CreateSkillFamilies(bodyPrefab);
+            passive.weaponSkillSlot = Skills.CreateGenericSkillWithSkillFamily(bodyPrefab, "Weapon");
+            Skills.AddSkillToFamily(passive.weaponSkillSlot.skillFamily, Skills.CreateWeaponSkillDef(BaseWeapon<IronSwaxe>.instance.weaponDef));
+            Skills.AddSkillToFamily(passive.weaponSkillSlot.skillFamily, Skills.CreateWeaponSkillDef(BaseWeapon<FireSwaxe>.instance.weaponDef));
             SkillLocator skillLocator = bodyPrefab.GetComponent<SkillLocator>();
             swap.AxeSet = new SwaxeSwapComponent.GenericSkillSet { primary = skillLocator.primary, secondary = skillLocator.secondary, utility = skillLocator.utility, special = skillLocator.special };
             swap.SwordSet = new SwaxeSwapComponent.GenericSkillSet
