@@ -18,7 +18,7 @@ namespace RoR2
     public enum Interactability { Disabled, ConditionsNotMet, Available }
 
     public class NetworkSoundEventDef : ScriptableObject { public uint akId; public string eventName; public NetworkSoundEventIndex index; }
-    public class UnlockableDef : ScriptableObject { }
+    public class UnlockableDef : ScriptableObject { public string cachedName, nameToken; public Sprite achievementIcon; }
     public class EliteDef : ScriptableObject { }
     public class EntityStateConfiguration : ScriptableObject { }
     public class MusicTrackDef : ScriptableObject { }
@@ -34,7 +34,7 @@ namespace RoR2
     public static class ColorCatalog { }
     public static class BuffCatalog { }
     public class BodyModelSkinController { }
-    public class ModelSkinController : MonoBehaviour { }
+    public class ModelSkinController : MonoBehaviour { public SkinDef[] skins = new SkinDef[0]; }
 
     [AttributeUsage(AttributeTargets.Method)] public class InitDuringStartupPhaseAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.All)] public class CompilableCommentAttribute : Attribute { public CompilableCommentAttribute(string comment) { } }
@@ -42,6 +42,7 @@ namespace RoR2
     public class CharacterModel : MonoBehaviour
     {
         public CharacterBody body;
+        public RendererInfo[] baseRendererInfos = new RendererInfo[0];
         public struct RendererInfo
         {
             public Renderer renderer;

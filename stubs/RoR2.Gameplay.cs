@@ -319,8 +319,14 @@ namespace RoR2
     public class Run : MonoBehaviour
     {
         public static Run instance;
+        public static event Action<Run, bool> onClientGameOverGlobal;
         public int stageClearCount;
         public float time;
+        /// <summary>The chosen difficulty's coefficient: 1 easy, 2 normal, 3 hard.</summary>
+        public float difficultyCoefficient = 2f;
+        private void Awake() => instance = this;
+        /// <summary>Ends the run, won or lost.</summary>
+        public void EndRun(bool won) => onClientGameOverGlobal?.Invoke(this, won);
     }
 
     public class UserProfile
@@ -328,6 +334,9 @@ namespace RoR2
         public bool canSave;
         public int saveRequests;
         public void RequestEventualSave() => saveRequests++;
+        readonly List<UnlockableDef> unlockables = new List<UnlockableDef>();
+        public bool HasUnlockable(UnlockableDef unlockableDef) => unlockables.Contains(unlockableDef);
+        public void GrantUnlockable(UnlockableDef unlockableDef) { if (unlockableDef && !HasUnlockable(unlockableDef)) unlockables.Add(unlockableDef); }
         /// <summary>Copies the profile's settings to another, inside the hooks on it.</summary>
         public static void Copy(UserProfile src, UserProfile dest) => On.RoR2.UserProfile.Run((s, d) => d.canSave = s.canSave, src, dest);
     }
@@ -344,8 +353,15 @@ namespace RoR2
     public class LocalUser
     {
         public UserProfile userProfile = new UserProfile();
-        public CharacterBody cachedBody;
+        CharacterBody body;
+        public event Action onBodyChanged;
+        public CharacterBody cachedBody { get => body; set { body = value; onBodyChanged?.Invoke(); } }
         public bool isUIFocused;
+    }
+
+    public static class UnlockableCatalog
+    {
+        public static UnlockableDef GetUnlockableDef(string name) => RoR2.ContentManagement.ContentManager.allContentPacks.SelectMany(p => p.unlockableDefs.ToArray()).FirstOrDefault(u => u.cachedName == name);
     }
     public static class LocalUserManager
     {

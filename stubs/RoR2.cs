@@ -258,8 +258,32 @@ namespace RoR2.Achievements
         }
     }
 
+    /// <summary>
+    /// The game's achievements for a local user: each [RegisterAchievement] class of the loaded
+    /// assemblies is installed, its body requirement followed as the user's body changes; a grant
+    /// gives the user's profile the achievement's unlockable.
+    /// </summary>
+    public class UserAchievementManager
+    {
+        public readonly List<BaseAchievement> achievements = new List<BaseAchievement>();
+
+        public UserAchievementManager(LocalUser localUser)
+        {
+            foreach (Type type in AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()))
+            {
+                var attribute = (RegisterAchievementAttribute)type.GetCustomAttributes(typeof(RegisterAchievementAttribute), false).FirstOrDefault();
+                if (attribute == null) continue;
+                var achievement = (BaseAchievement)Activator.CreateInstance(type, true);
+                achievements.Add(achievement);
+                achievement.Install(localUser, attribute.unlockableRewardIdentifier);
+            }
+        }
+    }
+
     public abstract class BaseAchievement
     {
+        LocalUser localUser;
+        string unlockableRewardIdentifier;
         public bool granted { get; private set; }
         protected bool meetsBodyRequirement { get; private set; }
         public virtual void OnInstall() { }
@@ -267,13 +291,51 @@ namespace RoR2.Achievements
         public virtual BodyIndex LookUpRequiredBodyIndex() => BodyIndex.None;
         public virtual void OnBodyRequirementMet() => meetsBodyRequirement = true;
         public virtual void OnBodyRequirementBroken() => meetsBodyRequirement = false;
-        public void Grant() => granted = true;
+
+        internal void Install(LocalUser user, string rewardIdentifier)
+        {
+            localUser = user;
+            unlockableRewardIdentifier = rewardIdentifier;
+            OnInstall();
+            user.onBodyChanged += CheckBodyRequirement;
+            CheckBodyRequirement();
+        }
+
+        void CheckBodyRequirement()
+        {
+            BodyIndex required = LookUpRequiredBodyIndex();
+            bool meets = required == BodyIndex.None || (localUser.cachedBody && localUser.cachedBody.bodyIndex == required);
+            if (meets && !meetsBodyRequirement) OnBodyRequirementMet();
+            else if (!meets && meetsBodyRequirement) OnBodyRequirementBroken();
+        }
+
+        public void Grant()
+        {
+            if (granted) return;
+            granted = true;
+            localUser.userProfile.GrantUnlockable(UnlockableCatalog.GetUnlockableDef(unlockableRewardIdentifier));
+        }
     }
 
+    /// <summary>Granted when a run is won at a difficulty whose coefficient is at least the required one, while the body requirement holds.</summary>
     public abstract class BaseMasteryAchievement : BaseAchievement
     {
         public abstract float RequiredDifficultyCoefficient { get; }
         public virtual DifficultyIndex RequiredEclipseLevel => DifficultyIndex.Invalid;
+        public override void OnBodyRequirementMet()
+        {
+            base.OnBodyRequirementMet();
+            Run.onClientGameOverGlobal += OnGameOver;
+        }
+        public override void OnBodyRequirementBroken()
+        {
+            Run.onClientGameOverGlobal -= OnGameOver;
+            base.OnBodyRequirementBroken();
+        }
+        void OnGameOver(Run run, bool won)
+        {
+            if (won && run.difficultyCoefficient >= RequiredDifficultyCoefficient) Grant();
+        }
     }
 }
 
@@ -337,6 +399,7 @@ namespace RoR2.ContentManagement
         public NamedAssetCollection<EffectDef> effectDefs = new NamedAssetCollection<EffectDef>();
         public NamedAssetCollection<NetworkSoundEventDef> networkSoundEventDefs = new NamedAssetCollection<NetworkSoundEventDef>();
         public NamedAssetCollection<GameObject> projectilePrefabs = new NamedAssetCollection<GameObject>();
+        public NamedAssetCollection<UnlockableDef> unlockableDefs = new NamedAssetCollection<UnlockableDef>();
 
         public static void Copy(ContentPack src, ContentPack dest)
         {

@@ -2,9 +2,10 @@
  * Does the mod loader's and the game's part for the plug-in: creates MainPlugin, runs its Awake,
  * runs the startup-phase methods, loads the content packs, fills the item and body catalogs (the
  * plug-in's items and bodies and the game's items and bodies the mod names), makes the first local
- * user with the profile read from profile.xml in the working folder, fires item catalog
- * availability, then prints what got registered. "play INPUT..." then plays a run (see Run); any
- * other arguments are console command lines, run in order. At the end the profile is written back.
+ * user with the profile read from profile.xml in the working folder and the achievements it can
+ * earn, fires item catalog availability, then prints what got registered. "play INPUT..." then
+ * plays a run (see Run); any other arguments are console command lines, run in order. At the end
+ * the profile is written back.
  */
 using System;
 using System.IO;
@@ -47,6 +48,7 @@ namespace MonsterHunter.Host
             BodyCatalog.bodyNames = bodies.Select(b => b.name).ToArray();
             for (int i = 0; i < bodies.Length; i++) bodies[i].GetComponent<CharacterBody>().bodyIndex = (BodyIndex)i;
             LocalUserManager.localUsers.Add(new LocalUser { userProfile = File.Exists(profileFile) ? XmlUtility.FromXml(XDocument.Load(profileFile)) : new UserProfile() });
+            new RoR2.Achievements.UserAchievementManager(LocalUserManager.GetFirstLocalUser());
             ItemCatalog.availability.MakeAvailable();
             return started = ContentManager.allContentPacks;
         }

@@ -1,18 +1,18 @@
 /*
- * The game's part of a run: spawns a registered body for the first local user (with a master
- * holding its inventory and a HUD that follows it) and a target body of the monster team in front of it (3 units unless
- * chosen), then steps
- * time at the fixed rate while it feeds the player's inputs to the body's input bank, as the
- * game's player controller does. The mod's model art is absent, so the blank model is given the
- * hit box groups its states name, one box in front of the body each. It logs each state each
- * machine enters, each hit and each death.
+ * The game's part of a run: starts the run and spawns a registered body for the first local user
+ * (with a master holding its inventory and a HUD that follows it) and a target body of the monster
+ * team in front of it (3 units unless chosen), then steps time at the fixed rate while it feeds
+ * the player's inputs to the body's input bank, as the game's player controller does. The mod's
+ * model art is absent, so the blank model is given the hit box groups its states name, one box in
+ * front of the body each. It logs each state each machine enters, each hit and each death.
  *
  * Inputs, taken in order: hold:BUTTON, release:BUTTON, tap:BUTTON (BUTTON is primary, secondary,
  * utility, special, jump or sprint), move:X,Z (move input, 0,0 to stop), key:KEYCODE (a key down
- * for one frame), wait:SECONDS, hurt:AMOUNT (the target's shot hits the hunter). Before the first
- * input: body:NAME, target:NAME and distance:UNITS choose the bodies and the target's distance, and
- * skill:SLOT=INDEX the variant the user's loadout picks in a skill slot of the body (SLOT is the
- * slot's skill name: Primary, Secondary, Utility, Special, Weapon).
+ * for one frame), wait:SECONDS, hurt:AMOUNT (the target's shot hits the hunter), end:win or
+ * end:loss (the run ends). Before the first input: body:NAME, target:NAME and distance:UNITS choose
+ * the bodies and the target's distance, difficulty:COEFFICIENT the run's difficulty (2 unless
+ * chosen), and skill:SLOT=INDEX the variant the user's loadout picks in a skill slot of the body
+ * (SLOT is the slot's skill name: Primary, Secondary, Utility, Special, Weapon).
  */
 using System;
 using System.Collections.Generic;
@@ -33,6 +33,7 @@ namespace MonsterHunter.Host
 
         public readonly GameObject hunter, target;
         public readonly RoR2.UI.HUD hud;
+        public readonly RoR2.Run game;
         public readonly List<string> log = new List<string>();
         readonly Dictionary<string, bool> held = new Dictionary<string, bool>();
         Vector3 move;
@@ -53,6 +54,7 @@ namespace MonsterHunter.Host
             this.output = output;
             SceneRunner.Unload();
             SceneRunner.Play();
+            game = new GameObject("Run").AddComponent<RoR2.Run>();
 
             hunter = Spawn(bodyName, TeamIndex.Player, Vector3.zero);
             foreach (var (slot, variant) in loadout) hunter.GetComponents<GenericSkill>().Single(s => s.skillName == slot).loadoutVariantIndex = variant;
@@ -140,6 +142,7 @@ namespace MonsterHunter.Host
                 case "key": Input.pressed.Add((KeyCode)Enum.Parse(typeof(KeyCode), value)); Frame(); break;
                 case "wait": Wait(float.Parse(value, CultureInfo.InvariantCulture)); break;
                 case "hurt": Shoot(float.Parse(value, CultureInfo.InvariantCulture)); break;
+                case "end": game.EndRun(value == "win"); break;
                 default: throw new ArgumentException("unknown input " + input);
             }
             return this;
@@ -157,9 +160,10 @@ namespace MonsterHunter.Host
         public static Run Play(string[] inputs, TextWriter output)
         {
             string Choice(string key, string fallback) => inputs.Where(i => i.StartsWith(key + ":")).Select(i => i.Substring(key.Length + 1)).LastOrDefault() ?? fallback;
-            string[] choices = { "body:", "target:", "distance:", "skill:" };
+            string[] choices = { "body:", "target:", "distance:", "skill:", "difficulty:" };
             var loadout = inputs.Where(i => i.StartsWith("skill:")).Select(i => i.Substring(6).Split('=')).Select(p => (p[0], int.Parse(p[1]))).ToArray();
             var run = new Run(Choice("body", "RobMonsterHunterBody"), Choice("target", "BeetleQueen2Body"), float.Parse(Choice("distance", "3"), CultureInfo.InvariantCulture), output, loadout);
+            run.game.difficultyCoefficient = float.Parse(Choice("difficulty", "2"), CultureInfo.InvariantCulture);
             run.Wait(0.5f);
             foreach (string input in inputs.Where(i => !choices.Any(i.StartsWith))) run.Do(input);
             var controller = run.hunter ? run.hunter.GetComponent<Content.Components.MonsterHunterController>() : null;

@@ -20,6 +20,7 @@ namespace MonsterHunter.Modules
         internal static List<GameObject> bodyPrefabs = new List<GameObject>();
         internal static List<SurvivorDef> survivorDefs = new List<SurvivorDef>();
         internal static List<EntityStateConfiguration> entityStateConfigurations = new List<EntityStateConfiguration>();
+        internal static List<UnlockableDef> unlockableDefs = new List<UnlockableDef>();
 
         public void Initialize()
         {
@@ -39,6 +40,7 @@ namespace MonsterHunter.Modules
             contentPack.itemDefs.Add(MonsterHunterAssets.itemDefs.Concat(PartCatalog._partItemDefs).ToArray());
             contentPack.effectDefs.Add(MonsterHunterAssets.effectDefs.ToArray());
             contentPack.networkSoundEventDefs.Add(MonsterHunterAssets.networkSoundEventDefs.ToArray());
+            contentPack.unlockableDefs.Add(unlockableDefs.ToArray());
             args.ReportProgress(1f);
             yield break;
         }

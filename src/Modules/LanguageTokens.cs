@@ -1,5 +1,5 @@
 /*
- * Registers the English text of the hunters' names, survivor entries and skills.
+ * Registers the English text of the hunters' names, survivor entries, skills and skins.
  */
 using R2API;
 
@@ -27,6 +27,10 @@ namespace MonsterHunter.Modules
             LanguageAPI.Add(prefix + "UTILITY_QUICKSTEP_DESCRIPTION", "Dash a short distance, flowing into a charged slash.");
             LanguageAPI.Add(prefix + "SPECIAL_MOONBREAKER_NAME", "Moonbreaker");
             LanguageAPI.Add(prefix + "SPECIAL_MOONBREAKER_DESCRIPTION", "Leap into a string of swings; the first hit restores your secondary.");
+            LanguageAPI.Add(prefix + "DEFAULT_SKIN_NAME", "Default");
+            LanguageAPI.Add(prefix + "MASTERY_SKIN_NAME", "Mastery");
+            LanguageAPI.Add(prefix + "COMPLETION_SKIN_NAME", "Completion");
+            LanguageAPI.Add(prefix + "SUPPORTER_SKIN_NAME", "Early Supporter");
 
             prefix = Content.Survivors.SwaxeHunter.prefix;
             LanguageAPI.Add(prefix + "NAME", "Switch Axe Hunter");

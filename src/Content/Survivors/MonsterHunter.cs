@@ -2,10 +2,12 @@
  * The greatsword hunter. CreateCharacter builds its body from the Commando body with the hunter's
  * components and skills: a stepped combo, the charged slash that spends secondary stock, tackles and
  * the quickstep on utility, Moonbreaker on special, and a weapon slot holding one skill per
- * greatsword. It also makes the looted buff and the survivor entry. The part lists and the
- * part drop for the looting enchantment live here too.
+ * greatsword. It also makes the looted buff, the model's skins with the unlockables that lock
+ * them, and the survivor entry. The part lists and the part drop for the looting enchantment live
+ * here too.
  */
 using EntityStates;
+using MonsterHunter.Content.Achievements;
 using MonsterHunter.Content.Components;
 using MonsterHunter.Content.Greatswords;
 using MonsterHunter.Content.Weapons;
@@ -93,7 +95,36 @@ namespace MonsterHunter.Content.Survivors
                 new SerializableEntityStateType(typeof(Moonbreaker)), "Weapon", InterruptPriority.Skill, true, 10f));
             Skills.AddSpecialSkills(bodyPrefab, moonbreaker);
 
+            // The model's own renderers serve every skin, as the bundle's skin art is absent; each
+            // skin but the default waits for its achievement's unlockable.
+            GameObject model = bodyPrefab.GetComponent<ModelLocator>().modelTransform.gameObject;
+            CharacterModel.RendererInfo[] rendererInfos = model.GetComponent<CharacterModel>().baseRendererInfos;
+            model.GetComponent<ModelSkinController>().skins = new[]
+            {
+                Skins.NewSkinDef(model, prefix + "DEFAULT_SKIN_NAME", MonsterHunterAssets.mainAssetBundle.LoadAsset<Sprite>("texMonsterHunterIcon"), rendererInfos),
+                Skins.NewSkinDef(model, prefix + "MASTERY_SKIN_NAME", MonsterHunterMasteryAchievement.Sprite, rendererInfos,
+                    CreateUnlockable(MonsterHunterMasteryAchievement.UNLOCKABLE_IDENTIFIER, "MASTERY", MonsterHunterMasteryAchievement.Sprite)),
+                Skins.NewSkinDef(model, prefix + "COMPLETION_SKIN_NAME", MonsterHunterCompletionAchievement.Sprite, rendererInfos,
+                    CreateUnlockable(MonsterHunterCompletionAchievement.UNLOCKABLE_IDENTIFIER, "COMPLETION", MonsterHunterCompletionAchievement.Sprite)),
+                Skins.NewSkinDef(model, prefix + "SUPPORTER_SKIN_NAME", MonsterHunterEarlySupporterAchievement.Sprite, rendererInfos,
+                    CreateUnlockable(MonsterHunterEarlySupporterAchievement.UNLOCKABLE_IDENTIFIER, "SUPPORTER", MonsterHunterEarlySupporterAchievement.Sprite)),
+            };
+
             Prefabs.RegisterNewSurvivor(bodyPrefab, prefix, null, 100f);
+        }
+
+        /// <summary>
+        /// The unlockable an achievement rewards, named by its identifier, with the skin's name
+        /// token and the achievement's icon; it goes into the content pack.
+        /// </summary>
+        private static UnlockableDef CreateUnlockable(string identifier, string skinName, Sprite icon)
+        {
+            UnlockableDef unlockableDef = ScriptableObject.CreateInstance<UnlockableDef>();
+            unlockableDef.cachedName = identifier;
+            unlockableDef.nameToken = prefix + skinName + "_SKIN_NAME";
+            unlockableDef.achievementIcon = icon;
+            ContentPacks.unlockableDefs.Add(unlockableDef);
+            return unlockableDef;
         }
 
         /// <summary>
