@@ -313,6 +313,7 @@ namespace RoR2.Achievements
         {
             if (granted) return;
             granted = true;
+            Debug.Log("Achievement " + GetType().Name + " granted: " + unlockableRewardIdentifier);
             localUser.userProfile.GrantUnlockable(UnlockableCatalog.GetUnlockableDef(unlockableRewardIdentifier));
         }
     }
