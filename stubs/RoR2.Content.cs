@@ -116,7 +116,8 @@ namespace RoR2
         public void SubmitCmd(string cmd)
         {
             commands = commands ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-                .Where(m => m.GetCustomAttributes(typeof(ConCommandAttribute), false).Length > 0).ToDictionary(m => ((ConCommandAttribute)m.GetCustomAttributes(typeof(ConCommandAttribute), false)[0]).commandName);
+                .Select(m => (method: m, attribute: (ConCommandAttribute)Attribute.GetCustomAttribute(m, typeof(ConCommandAttribute))))
+                .Where(c => c.attribute != null).ToDictionary(c => c.attribute.commandName, c => c.method);
             string[] words = cmd.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return;
             if (commands.TryGetValue(words[0], out var command)) command.Invoke(null, new object[] { new ConCommandArgs { userArgs = words.Skip(1).ToList() } });
@@ -241,7 +242,8 @@ namespace RoR2.UI
         private void Update()
         {
             SkillLocator skills = targetBodyObject ? targetBodyObject.GetComponent<SkillLocator>() : null;
-            for (int i = 0; i < skillIcons.Length; i++) skillIcons[i].targetSkill = skills ? new[] { skills.primary, skills.secondary, skills.utility, skills.special }[i] : null;
+            GenericSkill[] slots = skills ? new[] { skills.primary, skills.secondary, skills.utility, skills.special } : new GenericSkill[skillIcons.Length];
+            for (int i = 0; i < skillIcons.Length; i++) skillIcons[i].targetSkill = slots[i];
         }
     }
     /// <summary>A skill's icon, whose tooltip shows the skill's name and description.</summary>

@@ -44,7 +44,7 @@ namespace MonsterHunter.Host
             ContentManager.LoadContentPacks();
             ItemCatalog.SetItemDefs(ContentManager.allContentPacks.SelectMany(p => p.itemDefs.ToArray()).Concat(new[] { RoR2Content.Items.FlatHealth, DLC1Content.Items.MoreMissile }).ToArray());
             GameObject[] bodies = ContentManager.allContentPacks.SelectMany(p => p.bodyPrefabs.ToArray())
-                .Concat(gameBodyNames.Select(n => Resources.Load<GameObject>("Prefabs/CharacterBodies/" + n))).ToArray();
+                .Concat(gameBodyNames.Select(GameBody)).ToArray();
             BodyCatalog.bodyNames = bodies.Select(b => b.name).ToArray();
             for (int i = 0; i < bodies.Length; i++) bodies[i].GetComponent<CharacterBody>().bodyIndex = (BodyIndex)i;
             LocalUserManager.localUsers.Add(new LocalUser { userProfile = File.Exists(profileFile) ? XmlUtility.FromXml(XDocument.Load(profileFile)) : new UserProfile() });
@@ -56,8 +56,10 @@ namespace MonsterHunter.Host
         /// <summary>A registered body prefab by name, or the game's body of that name.</summary>
         public static GameObject FindBodyPrefab(string name)
         {
-            return Start().SelectMany(p => p.bodyPrefabs.ToArray()).FirstOrDefault(b => b.name == name) ?? Resources.Load<GameObject>("Prefabs/CharacterBodies/" + name);
+            return Start().SelectMany(p => p.bodyPrefabs.ToArray()).FirstOrDefault(b => b.name == name) ?? GameBody(name);
         }
+
+        static GameObject GameBody(string name) => Resources.Load<GameObject>("Prefabs/CharacterBodies/" + name);
 
         public static void Main(string[] args)
         {

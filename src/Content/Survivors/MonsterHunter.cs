@@ -102,29 +102,27 @@ namespace MonsterHunter.Content.Survivors
             model.GetComponent<ModelSkinController>().skins = new[]
             {
                 Skins.NewSkinDef(model, prefix + "DEFAULT_SKIN_NAME", MonsterHunterAssets.mainAssetBundle.LoadAsset<Sprite>("texMonsterHunterIcon"), rendererInfos),
-                Skins.NewSkinDef(model, prefix + "MASTERY_SKIN_NAME", MonsterHunterMasteryAchievement.Sprite, rendererInfos,
-                    CreateUnlockable(MonsterHunterMasteryAchievement.UNLOCKABLE_IDENTIFIER, "MASTERY", MonsterHunterMasteryAchievement.Sprite)),
-                Skins.NewSkinDef(model, prefix + "COMPLETION_SKIN_NAME", MonsterHunterCompletionAchievement.Sprite, rendererInfos,
-                    CreateUnlockable(MonsterHunterCompletionAchievement.UNLOCKABLE_IDENTIFIER, "COMPLETION", MonsterHunterCompletionAchievement.Sprite)),
-                Skins.NewSkinDef(model, prefix + "SUPPORTER_SKIN_NAME", MonsterHunterEarlySupporterAchievement.Sprite, rendererInfos,
-                    CreateUnlockable(MonsterHunterEarlySupporterAchievement.UNLOCKABLE_IDENTIFIER, "SUPPORTER", MonsterHunterEarlySupporterAchievement.Sprite)),
+                CreateLockedSkin(model, rendererInfos, "MASTERY", MonsterHunterMasteryAchievement.UNLOCKABLE_IDENTIFIER, MonsterHunterMasteryAchievement.Sprite),
+                CreateLockedSkin(model, rendererInfos, "COMPLETION", MonsterHunterCompletionAchievement.UNLOCKABLE_IDENTIFIER, MonsterHunterCompletionAchievement.Sprite),
+                CreateLockedSkin(model, rendererInfos, "SUPPORTER", MonsterHunterEarlySupporterAchievement.UNLOCKABLE_IDENTIFIER, MonsterHunterEarlySupporterAchievement.Sprite),
             };
 
             Prefabs.RegisterNewSurvivor(bodyPrefab, prefix, null, 100f);
         }
 
         /// <summary>
-        /// The unlockable an achievement rewards, named by its identifier, with the skin's name
-        /// token and the achievement's icon; it goes into the content pack.
+        /// A skin locked behind the unlockable an achievement rewards: the unlockable is named by
+        /// the achievement's reward identifier, shares the skin's name token and the achievement's
+        /// icon, and goes into the content pack.
         /// </summary>
-        private static UnlockableDef CreateUnlockable(string identifier, string skinName, Sprite icon)
+        private static SkinDef CreateLockedSkin(GameObject model, CharacterModel.RendererInfo[] rendererInfos, string skinName, string unlockableIdentifier, Sprite icon)
         {
             UnlockableDef unlockableDef = ScriptableObject.CreateInstance<UnlockableDef>();
-            unlockableDef.cachedName = identifier;
+            unlockableDef.cachedName = unlockableIdentifier;
             unlockableDef.nameToken = prefix + skinName + "_SKIN_NAME";
             unlockableDef.achievementIcon = icon;
             ContentPacks.unlockableDefs.Add(unlockableDef);
-            return unlockableDef;
+            return Skins.NewSkinDef(model, unlockableDef.nameToken, icon, rendererInfos, unlockableDef);
         }
 
         /// <summary>
