@@ -1,6 +1,5 @@
 // Stand-in for the generated On.RoR2 hook events, which can't be had here. A mod adds a hook to a
-// game method with +=; the stand-in's method, where the stand-in has one (not
-// SaveSystem.Copy), runs the hooks as a chain around its own plain work,
+// game method with +=; the stand-in's method runs the hooks as a chain around its own plain work,
 // the last one added outermost, each handed the next as orig, as the game's hook assemblies do.
 using System;
 using System.Xml.Linq;
@@ -34,6 +33,7 @@ namespace On.RoR2
         public delegate void orig_Copy(global::RoR2.UserProfile src, global::RoR2.UserProfile dest);
         public delegate void hook_Copy(orig_Copy orig, global::RoR2.UserProfile src, global::RoR2.UserProfile dest);
         public static event hook_Copy Copy;
+        internal static void Run(orig_Copy orig, global::RoR2.UserProfile src, global::RoR2.UserProfile dest) => HookChain.Wrap(orig, Copy, (hook, next) => (s, d) => hook(next, s, d))(src, dest);
     }
 
     public static class UserProfile

@@ -107,7 +107,7 @@ namespace RoR2
     [AttributeUsage(AttributeTargets.Method)]
     public class ConCommandAttribute : Attribute { public string commandName, helpText; public ConVarFlags flags; }
 
-    /// <summary>The game's console: runs a typed line's command, found among the loaded assemblies' [ConCommand] methods, with the words after its name.</summary>
+    /// <summary>The game's console: runs a typed line's command, found among the [ConCommand] methods of the loaded assemblies built against the game, with the words after its name.</summary>
     public class Console
     {
         public static readonly Console instance = new Console();
@@ -115,7 +115,8 @@ namespace RoR2
 
         public void SubmitCmd(string cmd)
         {
-            commands = commands ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            string game = typeof(Console).Assembly.GetName().Name;
+            commands = commands ?? AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == game)).SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
                 .Select(m => (method: m, attribute: (ConCommandAttribute)Attribute.GetCustomAttribute(m, typeof(ConCommandAttribute))))
                 .Where(c => c.attribute != null).ToDictionary(c => c.attribute.commandName, c => c.method);
             string[] words = cmd.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -225,11 +226,16 @@ namespace RoR2
 
 namespace RoR2.UI
 {
-    /// <summary>The player's HUD: a main container and the four skill icons, made in Awake inside the hooks on it; each frame the icons show the target body's skills.</summary>
+    /// <summary>
+    /// The player's HUD: a main container and the four skill icons, made in Awake inside the hooks on it; each frame the icons show the target body's skills,
+    /// and, as the game's crosshair manager does, an instance of the body's crosshair prefab is kept under the HUD, its HudElement pointed at the body
+    /// (a blank prefab is given the CrosshairController and HudElement that the game's prefab has when they are looked up, as placeholders are).
+    /// </summary>
     public class HUD : MonoBehaviour
     {
         public GameObject targetBodyObject, mainContainer;
         public SkillIcon[] skillIcons = new SkillIcon[0];
+        GameObject crosshairPrefab, crosshair;
 
         private void Awake() => On.RoR2.UI.HUD.Run(self =>
         {
@@ -244,6 +250,13 @@ namespace RoR2.UI
             SkillLocator skills = targetBodyObject ? targetBodyObject.GetComponent<SkillLocator>() : null;
             GenericSkill[] slots = skills ? new[] { skills.primary, skills.secondary, skills.utility, skills.special } : new GenericSkill[skillIcons.Length];
             for (int i = 0; i < skillIcons.Length; i++) skillIcons[i].targetSkill = slots[i];
+
+            GameObject prefab = targetBodyObject ? targetBodyObject.GetComponent<CharacterBody>()._defaultCrosshairPrefab : null;
+            if (prefab == crosshairPrefab) return;
+            if (crosshair) Destroy(crosshair);
+            crosshairPrefab = prefab;
+            crosshair = prefab ? Instantiate(prefab, transform) : null;
+            if (crosshair) crosshair.GetComponent<CrosshairController>().hudElement.targetBodyObject = targetBodyObject;
         }
     }
     /// <summary>A skill's icon, whose tooltip shows the skill's name and description.</summary>

@@ -347,7 +347,12 @@ namespace RoR2
         public static System.Xml.Linq.XDocument ToXml(UserProfile userProfile) => On.RoR2.XmlUtility.Run(p => new System.Xml.Linq.XDocument(new System.Xml.Linq.XElement("UserProfile")), userProfile);
         public static UserProfile FromXml(System.Xml.Linq.XDocument doc) => On.RoR2.XmlUtility.Run(d => d.Root?.Name == "UserProfile" ? new UserProfile() : null, doc);
     }
-    public class SaveSystem { public virtual void Save(UserProfile profile, bool blocking) { } }
+    /// <summary>The platform's save system, which the host gives: a profile is saved through a copy made inside the hooks on Copy.</summary>
+    public abstract class SaveSystem
+    {
+        public abstract void Save(UserProfile profile, bool blocking);
+        protected static void Copy(UserProfile src, UserProfile dest) => On.RoR2.SaveSystem.Run((s, d) => d.canSave = s.canSave, src, dest);
+    }
     public static class PlatformSystems { public static SaveSystem saveSystem; }
 
     public class LocalUser

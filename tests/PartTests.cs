@@ -56,6 +56,9 @@ namespace MonsterHunter.Tests
             Assert.Equal("6", XDocument.Load(Path.Combine(folder, Program.profileFile)).Root.Element("rob_monHun_impEye").Value);
 
             Program.Start();
+            RoR2.Console.instance.SubmitCmd("give_monsterpart ImpEye");
+            int owned = PartCatalog.GetPartAmount(PartCatalog.FindPartIndex("ImpEye"), LocalUserManager.GetFirstLocalUser().userProfile);
+            Assert.Equal(owned.ToString(), XDocument.Load(Program.profileFile).Root.Element("rob_monHun_impEye").Value);
             UserProfile profile = XmlUtility.FromXml(XDocument.Parse("<UserProfile><rob_monHun_impEye>5</rob_monHun_impEye></UserProfile>")), copy = new UserProfile();
             UserProfile.Copy(profile, copy);
             Assert.Equal(5, PartCatalog.GetPartAmount(PartCatalog.FindPartIndex("ImpEye"), copy));

@@ -104,6 +104,20 @@ namespace MonsterHunter.Tests
         }
 
         [Fact]
+        public void TackleGaugeOnTheCrosshairFollowsTheCharge()
+        {
+            Run run = Play("BeetleQueen2Body", 30f, ("Utility", 1)).Do("hold:utility").Wait(0.05f);
+            float Charge() => run.hud.GetComponentsInChildren<Content.Components.UI.TackleGauge>().Single().GetComponent<Animator>().GetFloat("charge");
+            Assert.InRange(Charge(), 0.01f, 0.02f);
+            run.Wait(1f);
+            Assert.InRange(Charge(), 0.3f, 0.4f);
+            run.Wait(2f);
+            Assert.Equal(0.99f, Charge());
+            run.Do("release:utility").Wait(0.1f);
+            Assert.Equal(Modules.MonsterHunterAssets.crosshairPrefab.name + "(Clone)", run.hud.GetComponentsInChildren<RoR2.UI.CrosshairController>().Single().name);
+        }
+
+        [Fact]
         public void MoonbreakerHitsRepeatedlyAndRefillsSecondary()
         {
             Run run = Play().Do("hold:secondary").Wait(0.6f).Do("release:secondary").Do("wait:2.5");

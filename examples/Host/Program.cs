@@ -3,9 +3,9 @@
  * runs the startup-phase methods, loads the content packs, fills the item and body catalogs (the
  * plug-in's items and bodies and the game's items and bodies the mod names), makes the first local
  * user with the profile read from profile.xml in the working folder and the achievements it can
- * earn, fires item catalog availability, then prints what got registered. "play INPUT..." then
- * plays a run (see Run); any other arguments are console command lines, run in order. At the end
- * the profile is written back.
+ * earn, gives the game's save system, fires item catalog availability, then prints what got
+ * registered. "play INPUT..." then plays a run (see Run); any other arguments are console command
+ * lines, run in order. At the end the profile is saved.
  */
 using System;
 using System.IO;
@@ -47,7 +47,10 @@ namespace MonsterHunter.Host
                 .Concat(gameBodyNames.Select(GameBody)).ToArray();
             BodyCatalog.bodyNames = bodies.Select(b => b.name).ToArray();
             for (int i = 0; i < bodies.Length; i++) bodies[i].GetComponent<CharacterBody>().bodyIndex = (BodyIndex)i;
-            LocalUserManager.localUsers.Add(new LocalUser { userProfile = File.Exists(profileFile) ? XmlUtility.FromXml(XDocument.Load(profileFile)) : new UserProfile() });
+            UserProfile profile = File.Exists(profileFile) ? XmlUtility.FromXml(XDocument.Load(profileFile)) : new UserProfile();
+            profile.canSave = true;
+            PlatformSystems.saveSystem = new ProfileFileSaveSystem();
+            LocalUserManager.localUsers.Add(new LocalUser { userProfile = profile });
             new RoR2.Achievements.UserAchievementManager(LocalUserManager.GetFirstLocalUser());
             ItemCatalog.availability.MakeAvailable();
             return started = ContentManager.allContentPacks;
@@ -73,7 +76,18 @@ namespace MonsterHunter.Host
             System.Console.WriteLine("monster parts " + Modules.PartCatalog.registeredPartCount);
             if (args.Length > 0 && args[0] == "play") Run.Play(args.Skip(1).ToArray(), System.Console.Out);
             else foreach (string command in args) RoR2.Console.instance.SubmitCmd(command);
-            XmlUtility.ToXml(LocalUserManager.GetFirstLocalUser().userProfile).Save(profileFile);
+            PlatformSystems.saveSystem.Save(LocalUserManager.GetFirstLocalUser().userProfile, true);
+        }
+
+        /// <summary>The game's save system: a profile is saved by copying it inside the hooks on SaveSystem.Copy and writing the copy's XML to profile.xml.</summary>
+        class ProfileFileSaveSystem : SaveSystem
+        {
+            public override void Save(UserProfile profile, bool blocking)
+            {
+                var copy = new UserProfile();
+                Copy(profile, copy);
+                XmlUtility.ToXml(copy).Save(profileFile);
+            }
         }
     }
 }
