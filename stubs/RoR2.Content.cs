@@ -115,10 +115,13 @@ namespace RoR2
 
         public void SubmitCmd(string cmd)
         {
-            string game = typeof(Console).Assembly.GetName().Name;
-            commands = commands ?? AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == game)).SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-                .Select(m => (method: m, attribute: (ConCommandAttribute)Attribute.GetCustomAttribute(m, typeof(ConCommandAttribute))))
-                .Where(c => c.attribute != null).ToDictionary(c => c.attribute.commandName, c => c.method);
+            if (commands == null)
+            {
+                string game = typeof(Console).Assembly.GetName().Name;
+                commands = AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == game)).SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                    .Select(m => (method: m, attribute: (ConCommandAttribute)Attribute.GetCustomAttribute(m, typeof(ConCommandAttribute))))
+                    .Where(c => c.attribute != null).ToDictionary(c => c.attribute.commandName, c => c.method);
+            }
             string[] words = cmd.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return;
             if (commands.TryGetValue(words[0], out var command)) command.Invoke(null, new object[] { new ConCommandArgs { userArgs = words.Skip(1).ToList() } });
