@@ -227,7 +227,8 @@ namespace RoR2
     {
         public static readonly List<string> playedSounds = new List<string>();
 
-        public static uint PlaySound(string soundString, GameObject gameObject) { playedSounds.Add(soundString); return (uint)playedSounds.Count; }
+        /// <summary>Records the event and returns its playing id; an empty name posts nothing and gives 0, as the sound engine does for an unknown event.</summary>
+        public static uint PlaySound(string soundString, GameObject gameObject) { if (string.IsNullOrEmpty(soundString)) return 0; playedSounds.Add(soundString); return (uint)playedSounds.Count; }
         public static uint PlayAttackSpeedSound(string soundString, GameObject gameObject, float attackSpeedStat) => PlaySound(soundString, gameObject);
         public static bool CheckRoll(float percentChance, CharacterMaster master = null) => UnityEngine.Random.value * 100f < percentChance;
         public static float Remap(float value, float inMin, float inMax, float outMin, float outMax) => outMin + (value - inMin) / (inMax - inMin) * (outMax - outMin);

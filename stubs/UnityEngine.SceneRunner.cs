@@ -1,9 +1,11 @@
 // Stand-in for Unity's player loop, which can't be had here. Once Play is called, objects made or
 // instantiated belong to the running scene: their scripts get Awake and OnEnable when they come
 // in, Start before their first frame, FixedUpdate, due Invokes, Update and LateUpdate on each
-// Step, and OnDisable and OnDestroy when destroyed. Instantiate copies serializable classes by
-// value and points the copy's references into the copy. Prefabs and assets stay out of the scene.
-// Time advances by the fixed step on each Step; nothing is simulated or rendered.
+// Step, OnDisable and OnEnable when deactivated and activated again, and OnDisable and OnDestroy
+// when destroyed, each script of the object before any of them is marked destroyed. Instantiate
+// copies serializable classes by value and points the copy's references into the copy. Prefabs
+// and assets stay out of the scene. Time advances by the fixed step on each Step; nothing is
+// simulated or rendered.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -83,10 +85,18 @@ namespace UnityEngine
             if (b.enabled && !b.destroyed) Call(b, "OnEnable");
         }
 
+        /// <summary>Runs OnEnable or OnDisable on the awoken scripts of an object and its active children, as activating or deactivating it does.</summary>
+        internal static void Toggle(GameObject o, bool enable)
+        {
+            foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().ToArray())
+                if (b.awoken && !b.destroyed && b.enabled) Call(b, enable ? "OnEnable" : "OnDisable");
+            foreach (Transform child in o.transform.children.ToArray()) if (child.gameObject.activeSelf) Toggle(child.gameObject, enable);
+        }
+
         internal static void Teardown(Component c)
         {
             if (!(c is MonoBehaviour b) || !b.awoken || b.destroyed) return;
-            if (b.enabled) Call(b, "OnDisable");
+            if (b.enabled && b.gameObject.activeInHierarchy) Call(b, "OnDisable");
             Call(b, "OnDestroy");
         }
 

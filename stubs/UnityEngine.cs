@@ -88,6 +88,8 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => SceneRunner.Objects().SelectMany(o => o.components.OfType<T>()).ToArray();
     }
 
+    public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
+
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
@@ -111,11 +113,18 @@ namespace UnityEngine
 
         internal static GameObject Placeholder(string name) { var o = new GameObject(name) { placeholder = true }; o.inScene = false; return o; }
 
-        public Transform transform => (Transform)components[0];
+        /// <summary>Throws once the object is destroyed, as the engine does for a destroyed object's members.</summary>
+        public Transform transform => destroyed ? throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.") : (Transform)components[0];
         public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public void SetActive(bool value) { active = value; if (value) SceneRunner.Awaken(this); }
+        public void SetActive(bool value)
+        {
+            bool wasActive = activeInHierarchy;
+            active = value;
+            if (inScene && wasActive != activeInHierarchy) SceneRunner.Toggle(this, value);
+            if (value) SceneRunner.Awaken(this);
+        }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -202,7 +211,8 @@ namespace UnityEngine
         {
             foreach (var child in transform.children.ToArray()) child.gameObject.DestroyTree();
             transform.SetParent(null);
-            foreach (var c in components) { SceneRunner.Teardown(c); c.destroyed = true; }
+            foreach (var c in components) SceneRunner.Teardown(c);
+            foreach (var c in components) c.destroyed = true;
             destroyed = true;
         }
     }

@@ -57,6 +57,7 @@ namespace MonsterHunter.Tests
 
             Program.Start();
             RoR2.Console.instance.SubmitCmd("give_monsterpart ImpEye");
+            PartCatalog.AttemptGrantPart(PartIndex.None, LocalUserManager.GetFirstLocalUser().userProfile);
             int owned = PartCatalog.GetPartAmount(PartCatalog.FindPartIndex("ImpEye"), LocalUserManager.GetFirstLocalUser().userProfile);
             Assert.Equal(owned.ToString(), XDocument.Load(Program.profileFile).Root.Element("rob_monHun_impEye").Value);
             UserProfile profile = XmlUtility.FromXml(XDocument.Parse("<UserProfile><rob_monHun_impEye>5</rob_monHun_impEye></UserProfile>")), copy = new UserProfile();
@@ -68,7 +69,7 @@ namespace MonsterHunter.Tests
         public void ConsoleGivesAndListsParts()
         {
             string folder = NewFolder();
-            string output = PlayTests.Host(folder, "give_monsterpart ImpEye 3", "give_monsterpart ImpEye", "give_monsterpart", "give_monsterpart Nope", "list_monsterparts");
+            string output = PlayTests.Host(folder, "give_monsterpart ImpEye 3", "give_monsterpart ImpEye", "give_monsterpart ImpEye -3", "give_monsterpart", "give_monsterpart Nope", "list_monsterparts");
             XElement saved = XDocument.Load(Path.Combine(folder, Program.profileFile)).Root;
             Assert.Equal("4", saved.Element("rob_monHun_impEye").Value);
             Assert.All(saved.Elements().Where(e => e.Name != "rob_monHun_impEye"), e => Assert.Equal("0", e.Value));

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using MonsterHunter.Content.Components;
@@ -30,6 +31,9 @@ namespace MonsterHunter.Tests
             return output;
         }
 
+        /// <summary>The time of the first line of the run's log that holds the text.</summary>
+        static float At(Run run, string text) => float.Parse(run.log.First(l => l.Contains(text)).Split(' ')[0], CultureInfo.InvariantCulture);
+
         internal static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
 
         [Fact]
@@ -50,8 +54,28 @@ namespace MonsterHunter.Tests
             run.Do("move:0,1").Wait(0.1f).Do("move:0,0").Do("key:Alpha3").Wait(1f);
             Assert.Contains("ToggleMusic", run.Entered("Weapon"));
             Assert.True(run.hunter.GetComponent<MusicPlayer>());
+            string track = run.hunter.GetComponent<MusicPlayer>().bgmString;
+            int played = Util.playedSounds.Count(s => s == track);
+            run.hunter.SetActive(false);
+            run.hunter.SetActive(true);
+            Assert.Equal(played + 1, Util.playedSounds.Count(s => s == track));
             run.Do("key:Alpha3").Wait(1f);
             Assert.False(run.hunter.GetComponent<MusicPlayer>());
+        }
+
+        [Fact]
+        public void SprintingASecondSuperSprintsThenSlidesUntilLeftForAnEmote()
+        {
+            Run run = Play().Do("move:0,1").Do("hold:sprint").Wait(1.2f);
+            Animator animator = run.hunterBody.modelLocator.modelTransform.GetComponent<Animator>();
+            Assert.True(animator.GetBool("isSuperSprinting"));
+            run.Wait(0.6f);
+            Assert.True(animator.GetBool("isSliding"));
+            Assert.Equal(1.75f, run.hunterBody.sprintingSpeedMultiplier);
+            run.Do("move:0,0").Do("key:Alpha1").Wait(0.1f);
+            Assert.Equal("Rest", run.Entered("Body").Last());
+            Assert.Equal(1.45f, run.hunterBody.sprintingSpeedMultiplier);
+            Assert.DoesNotContain(run.hunter.GetComponentsInChildren<Transform>(true), t => t.name.StartsWith("SlideEffect"));
         }
 
         [Fact]
@@ -79,11 +103,13 @@ namespace MonsterHunter.Tests
         {
             Run standing = Play().Do("hold:secondary").Wait(0.6f).Do("release:secondary").Wait(3f);
             Assert.Equal(new[] { "Idle", "ChargeSlash", "SlashStartup", "SlashEnd", "Idle" }, standing.Entered("Weapon"));
-            Run moving = Play(distance: 13f).Do("hold:secondary").Wait(0.7f).Do("move:0,1").Do("release:secondary").Wait(2f);
+            Run moving = Play(distance: 18f).Do("hold:secondary").Wait(0.7f).Do("move:0,1").Do("release:secondary").Wait(2f);
             Assert.Equal(new[] { "ChargeSlash", "LeapSlash", "SlashEnd" }, moving.Entered("Weapon").Skip(1).Take(3));
             Assert.Single(moving.Hits(moving.target));
+            Assert.InRange(At(moving, " hit ") - At(moving, "Weapon: LeapSlash"), LeapSlash.leapDuration, 1f);
             Run airborne = Play().Do("tap:jump").Wait(0.2f).Do("hold:secondary").Wait(0.5f).Do("release:secondary").Wait(2f);
             Assert.Equal(new[] { "ChargeSlash", "AirSlash", "SlashEnd" }, airborne.Entered("Weapon").Skip(1).Take(3));
+            Assert.Equal(0.1f, At(airborne, " hit ") - At(airborne, "Weapon: AirSlash"), 2);
 
             float held = Play().Do("hold:secondary").Wait(2f).Do("release:secondary").Wait(2.5f).Hits(standing.target).Single();
             Assert.True(held > standing.Hits(standing.target).Single());
@@ -137,6 +163,15 @@ namespace MonsterHunter.Tests
             Assert.Contains("mdlTitanSword", controller.childLocator.FindChild("WeaponR").GetChild(0).name);
             var iron = Play("BeetleQueen2Body", 3f, ("Weapon", 0)).Wait(0.2f).hunter.GetComponent<MonsterHunterController>();
             Assert.Empty(iron.weaponDef.enchantments);
+
+            int updates = 0;
+            System.Action<Inventory> count = _ => updates++;
+            Inventory inventory = iron.characterBody.inventory;
+            Object.Destroy(iron.gameObject);
+            MonsterHunterController.onInventoryUpdate += count;
+            inventory.GiveItem(RoR2Content.Items.FlatHealth);
+            MonsterHunterController.onInventoryUpdate -= count;
+            Assert.Equal(0, updates);
         }
 
         [Fact]
@@ -153,6 +188,7 @@ namespace MonsterHunter.Tests
             Assert.True(run.target.GetComponent<DotController>().HasDotActive(DotController.DotIndex.Burn));
             float afterHit = run.targetHealth.health;
             Assert.True(run.Wait(0.5f).targetHealth.health < afterHit);
+            Assert.False(run.Wait(3f).target.GetComponent<DotController>().HasDotActive(DotController.DotIndex.Burn));
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using MonsterHunter.Content.Components;
 using MonsterHunter.SkillStates.SwaxeHunterStates.Swaxe;
@@ -97,6 +98,18 @@ namespace MonsterHunter.Tests
                 Assert.Equal(10f * run.hunterBody.damage, run.Hits(run.target).Last());
                 Assert.True(HoldsSet(run, sword: false) && run.Machine("Weapon").state.GetType() == run.Machine("Weapon").mainStateType.stateType);
             }
+
+            Run killing = Play();
+            killing.target.GetComponent<Rigidbody>().mass = 300f;
+            killing.Do("tap:secondary").Wait(2.5f).Do("tap:special").Wait(1.5f);
+            killing.targetHealth.health = 1f;
+            var errors = new List<string>();
+            System.Action<string, LogType> onLog = (message, type) => { if (type == LogType.Exception) errors.Add(message); };
+            Debug.logged += onLog;
+            killing.Wait(1f);
+            Debug.logged -= onLog;
+            Assert.False(killing.targetHealth.alive);
+            Assert.Empty(errors);
         }
     }
 }

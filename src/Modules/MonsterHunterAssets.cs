@@ -470,7 +470,7 @@ namespace MonsterHunter.Modules
             smokeRingMain.startLifetimeMultiplier *= 6f;
 
             //Rebuild VFXAttributes
-            vfxAttributes = slashImpactEffect.GetComponent<RoR2.VFXAttributes>();
+            vfxAttributes = critImpactEffect.GetComponent<RoR2.VFXAttributes>();
             vfxAttributes.vfxPriority = RoR2.VFXAttributes.VFXPriority.Always;
             vfxAttributes.DoNotPool = true;
             // A live copy of the fully built regular impact is nested at zero offset, identity

@@ -441,12 +441,12 @@ namespace MonsterHunter.Modules
         #region Inventory Handling
         /// <summary>
         /// Looks up the part class for the index, then its stored instance, and lets that instance
-        /// add amount to the profile, cast to uint. A null profile or unknown index logs a warning
-        /// and grants nothing.
+        /// add amount to the profile, cast to uint; a negative amount adds none. A null profile or
+        /// unknown index logs a warning and grants nothing.
         /// </summary>
         public static void AttemptGrantPart(PartIndex i, UserProfile profile, int amount = 1)
         {
-            Debug.Log("PartCatalog.AttemptGrantPart : Attempgint to grant part " + FindItemDefFromPartIndex(i).name);
+            Debug.Log("PartCatalog.AttemptGrantPart : Attempgint to grant part " + FindItemDefFromPartIndex(i)?.name);
             if (profile is null)
             {
                 Debug.LogWarning("PartCatalog.AttemptGrantPart : Profile was null!!");
@@ -456,7 +456,7 @@ namespace MonsterHunter.Modules
             {
                 if (_partInstances.TryGetValue(partType, out BaseMonsterPart part))
                 {
-                    part.AddPart(profile, (uint)amount);
+                    part.AddPart(profile, (uint)Math.Max(amount, 0));
                 }
                 else
                 {
@@ -518,7 +518,8 @@ namespace MonsterHunter.Modules
             output.Clear();
             for (int i = 0; i < registeredPartCount; i++)
             {
-                output.Add(_registeredParts[i]);
+                // A part whose ItemDef was missing left its slot empty.
+                if (_registeredParts[i].partType != null) output.Add(_registeredParts[i]);
             }
         }
     }

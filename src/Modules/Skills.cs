@@ -96,6 +96,7 @@ namespace MonsterHunter.Modules
             // Bit 1 is primary, 2 secondary, 4 utility, 8 special, and the default 15 sets all
             // four; for example families = 5 (binary 0101) passes only the 1 and 4 tests, so just
             // primary and utility are created.
+            if (destroyExisting) KillSkillFamilies(targetPrefab);
             SkillLocator skillLocator = targetPrefab.GetComponent<SkillLocator>();
 
             if ((families & 1) != 0) skillLocator.primary = CreateGenericSkillWithSkillFamily(targetPrefab, "Primary");

@@ -94,11 +94,13 @@ namespace MonsterHunter.Content.Achievements
         public override void OnInstall()
         {
             base.OnInstall();
+            CharacterBody.onBodyStartGlobal += OnBodyStartGlobal;
         }
 
         public override void OnUninstall()
         {
             base.OnUninstall();
+            CharacterBody.onBodyStartGlobal -= OnBodyStartGlobal;
         }
         #endregion
         private void OnBodyStartGlobal(CharacterBody characterBody)

@@ -344,8 +344,8 @@ namespace MonsterHunter.Content.Components
         }
 
         /// <summary>
-        /// Adds two fading overlays: a one-second flash whose starting alpha grows with the grit
-        /// spent, then a longer fade that lasts overlayDuration.
+        /// Adds two fading overlays whose starting alphas grow with the grit spent: a one-second
+        /// flash, then a longer fade that lasts overlayDuration.
         /// </summary>
         private void AddGritOverlay(float cachedGrit)
         {
@@ -368,7 +368,7 @@ namespace MonsterHunter.Content.Components
                 temporaryOverlayInstance2.destroyComponentOnEnd = true;
                 temporaryOverlayInstance2.originalMaterial = MonsterHunterAssets.gritOverlay2;
                 temporaryOverlayInstance2.inspectorCharacterModel = characterBody.modelLocator.modelTransform.GetComponent<CharacterModel>();
-                temporaryOverlayInstance2.alphaCurve = AnimationCurve.EaseInOut(0f, 1f, 1f, 0f);
+                temporaryOverlayInstance2.alphaCurve = AnimationCurve.EaseInOut(0f, alpha, 1f, 0f);
                 temporaryOverlayInstance2.animateShaderAlpha = true;
             }
         }

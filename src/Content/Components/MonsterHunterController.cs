@@ -390,6 +390,14 @@ namespace MonsterHunter.Content.Components
 
         private void OnDestroy()
         {
+            // The master's inventory outlives the body, so the hooks set in SetInventoryHook are
+            // taken off again.
+            if (inventory)
+            {
+                inventory.onInventoryChanged -= Inventory_onInventoryChanged;
+                inventory.onItemAddedClient -= Inventory_onItemAddedClient;
+            }
+
             // Restores the base depth only if one was captured and the camera params still exist.
             if (z != 0.01337f && !cameraParams.IsNullOrDestroyed())
             {

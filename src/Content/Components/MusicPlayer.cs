@@ -16,8 +16,8 @@ namespace MonsterHunter.Content.Components
         public bool disableBGM = true;
 
         /// <summary>
-        /// Zero means no event has been posted yet. OnEnable and Start both check it, so bgmString
-        /// is posted only while it is still zero.
+        /// Zero means no event is playing: OnDisable stops the event and clears it. OnEnable and
+        /// Start both check it, so bgmString is posted only while it is still zero.
         /// </summary>
         private uint playID = 0;
         private MusicTrackOverride musicTrackOverride;
@@ -30,14 +30,11 @@ namespace MonsterHunter.Content.Components
                 musicTrackOverride.track = Addressables.LoadAssetAsync<MusicTrackDef>("RoR2/Base/Common/MusicTrackDefs/muNone.asset").WaitForCompletion();
                 musicTrackOverride.priority = 90000;
             }
-            else
-            {
-                if (playID == 0) playID = Util.PlaySound(bgmString, base.gameObject);
-            }
+            if (playID == 0) playID = Util.PlaySound(bgmString, base.gameObject);
         }
         private void Start()
         {
-            // When disableBGM is set, OnEnable only installs the override, so bgmString starts
+            // On the first enable, which AddComponent runs, bgmString is not set yet, so it starts
             // here instead.
             if (playID == 0) playID = Util.PlaySound(bgmString, base.gameObject);
         }
@@ -52,6 +49,7 @@ namespace MonsterHunter.Content.Components
         private void OnDisable()
         {
             AkSoundEngine.StopPlayingID(this.playID);
+            playID = 0;
             if (musicTrackOverride)
                 Destroy(musicTrackOverride);
         }

@@ -28,8 +28,8 @@ namespace MonsterHunter.SkillStates.Emote
 
 		public override void OnEnter()
 		{
-			// Rounded to a whole number from 0 to 100.
-			rng = Mathf.RoundToInt(UnityEngine.Random.value * 100f);
+			// Rounded to a whole number from 0 to 100; other peers keep the value they were sent.
+			if (base.isAuthority) rng = Mathf.RoundToInt(UnityEngine.Random.value * 100f);
 			base.OnEnter();
 			if ((bool)GetComponent<MonsterHunterController>())
 			{

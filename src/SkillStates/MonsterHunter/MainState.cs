@@ -69,8 +69,15 @@ namespace MonsterHunter.SkillStates.MonsterHunter
         public override void OnExit()
         {
             base.OnExit();
-            // Stops the slide loop so it does not keep playing after the state is left.
+            // Stops the slide loop so it does not keep playing after the state is left, and ends
+            // a running slide's speed and effect the way HandleSlide does.
             AkSoundEngine.StopPlayingID(slidePlayID);
+            if (isSliding)
+            {
+                characterBody.sprintingSpeedMultiplier = 1.45f;
+                characterBody.RecalculateStats();
+                if (slideEffectInstance) EntityState.Destroy(slideEffectInstance);
+            }
         }
 
         public override void FixedUpdate()
@@ -101,7 +108,10 @@ namespace MonsterHunter.SkillStates.MonsterHunter
                 
             }
 
-            // A sprintTimer of 1 or more counts as super sprinting.
+            // Sprinting counts sprintTimer up and anything else resets it; a sprintTimer of 1 or
+            // more counts as super sprinting.
+            if (characterBody.isSprinting) sprintTimer += Time.fixedDeltaTime;
+            else sprintTimer = 0f;
             if (sprintTimer >= 1f) // super sprinting
             {
                 if (!wasSprinting)

@@ -232,6 +232,7 @@ namespace MonsterHunter.Content.Components.UI
                     nameText.color = Helpers.whiteItemColor;
                     break;
             }
+            RoR2.Util.PlaySound(soundName, base.gameObject);
             // Marks the new part as seen, so a later plain pickup of it shows a count instead of
             // the description.
             MonsterHunter.Content.Survivors.MonsterHunter.discoveredItems.Add(this.itemDef);

@@ -68,7 +68,8 @@ namespace MonsterHunter.Content.Components.UI
                     {
                         if (notifications[i].stopwatch <= -0.5f)
                         {
-                            notifications[i].Init(queue.First().itemDef, queue.First().amount);
+                            if (queue.First().oldItemDef) notifications[i].Init(queue.First().itemDef, queue.First().oldItemDef);
+                            else notifications[i].Init(queue.First().itemDef, queue.First().amount);
                             queue.RemoveAt(0);
                             return;
                         }

@@ -1,7 +1,7 @@
 /*
  * Makes the hunter's hits ignite. Applying the enchantment adds a FireAspectController to the
  * hunter's object and removing it destroys that controller; the controller inflicts Burn from each
- * damage event it receives on the server.
+ * damage event that can proc which it receives on the server.
  */
 using MonsterHunter.Content.Components;
 using RoR2;
@@ -33,8 +33,9 @@ namespace MonsterHunter.Content.Enchantments.Greatsword
     {
         public void OnDamageDealtServer(DamageReport damageReport)
         {
-            // Each reported hit starts a 3-second Burn at damage multiplier 0.2, credited to the
-            // report's attacker.
+            // Each reported hit that can proc starts a 3-second Burn at damage multiplier 0.2,
+            // credited to the report's attacker; the Burn's own ticks have no proc coefficient.
+            if (damageReport.damageInfo.procCoefficient <= 0f) return;
             InflictDotInfo inflictDotInfo = new InflictDotInfo
             {
                 damageMultiplier = 0.2f,

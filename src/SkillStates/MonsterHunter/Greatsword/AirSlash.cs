@@ -226,8 +226,6 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
 
             StartAimMode(0.5f, false);
 
-            stopwatch += Time.deltaTime;
-            
             // Re-armed every tick so the lockout never runs out while diving.
             monsterHunter.jumpLockoutStopwatch = 0.100f;
             characterBody.outOfCombatStopwatch = 0f;

@@ -258,8 +258,6 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             // Aim mode is renewed each tick so the body keeps facing the aim through the leap.
             base.StartAimMode(0.5f, false);
 
-            stopwatch += Time.fixedDeltaTime;
-
             monsterHunter.jumpLockoutStopwatch = 0.1f;
             base.characterBody.outOfCombatStopwatch = 0f;
 

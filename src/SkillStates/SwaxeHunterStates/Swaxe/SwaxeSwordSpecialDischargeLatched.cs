@@ -50,8 +50,13 @@ namespace MonsterHunter.SkillStates.SwaxeHunterStates.Swaxe
             characterBody.fakeActorCounter++;
 
             _anchor = new GameObject("aliemAnchor");
-            _anchor.transform.SetParent(targetHurtBox.transform);
-            _anchor.transform.position = targetHurtBox.transform.position + offset;
+            // A target that could not be resolved leaves the anchor unplaced; FixedUpdate then
+            // stops the riding.
+            if (targetHurtBox)
+            {
+                _anchor.transform.SetParent(targetHurtBox.transform);
+                _anchor.transform.position = targetHurtBox.transform.position + offset;
+            }
             // Faces the anchor back toward the target's centre, since the offset points from the
             // centre out to the anchor.
             _anchor.transform.rotation = Util.QuaternionSafeLookRotation(-offset);
@@ -70,7 +75,8 @@ namespace MonsterHunter.SkillStates.SwaxeHunterStates.Swaxe
         public override void Update()
         {
             base.Update();
-            if (targetHurtBox != null)
+            // Once StopRiding has destroyed the anchor there is nothing left to follow.
+            if (targetHurtBox != null && _anchor)
             {
                 UpdateRidingPosition();
             }
@@ -105,8 +111,8 @@ namespace MonsterHunter.SkillStates.SwaxeHunterStates.Swaxe
         {
             base.FixedUpdate();
 
-            // A dead target ends the riding at once.
-            if (targetHurtBox.healthComponent.alive)
+            // A dead or missing target ends the riding at once.
+            if (targetHurtBox && targetHurtBox.healthComponent.alive)
             {
                 if (isAuthority && characterMotor)
                 {
