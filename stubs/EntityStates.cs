@@ -165,7 +165,7 @@ namespace EntityStates.Commando
 {
     public class SlideState : BaseState
     {
-        public static GameObject slideEffectPrefab = GameObject.Placeholder("SlideEffect");
+        public static GameObject slideEffectPrefab;
     }
 }
 

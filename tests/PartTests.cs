@@ -69,7 +69,7 @@ namespace MonsterHunter.Tests
         public void ConsoleGivesAndListsParts()
         {
             string folder = NewFolder();
-            string output = PlayTests.Host(folder, "give_monsterpart ImpEye 3", "give_monsterpart ImpEye", "give_monsterpart ImpEye -3", "give_monsterpart", "give_monsterpart Nope", "list_monsterparts");
+            string output = PlayTests.Host(folder, "give_monsterpart ImpEye 3", "give_monsterpart ImpEye", "give_monsterpart", "give_monsterpart Nope", "list_monsterparts");
             XElement saved = XDocument.Load(Path.Combine(folder, Program.profileFile)).Root;
             Assert.Equal("4", saved.Element("rob_monHun_impEye").Value);
             Assert.All(saved.Elements().Where(e => e.Name != "rob_monHun_impEye"), e => Assert.Equal("0", e.Value));

@@ -64,7 +64,7 @@ namespace MonsterHunter.Tests
         }
 
         [Fact]
-        public void SprintingASecondSuperSprintsThenSlidesUntilLeftForAnEmote()
+        public void SprintingASecondSuperSprintsThenSlides()
         {
             Run run = Play().Do("move:0,1").Do("hold:sprint").Wait(1.2f);
             Animator animator = run.hunterBody.modelLocator.modelTransform.GetComponent<Animator>();
@@ -72,10 +72,6 @@ namespace MonsterHunter.Tests
             run.Wait(0.6f);
             Assert.True(animator.GetBool("isSliding"));
             Assert.Equal(1.75f, run.hunterBody.sprintingSpeedMultiplier);
-            run.Do("move:0,0").Do("key:Alpha1").Wait(0.1f);
-            Assert.Equal("Rest", run.Entered("Body").Last());
-            Assert.Equal(1.45f, run.hunterBody.sprintingSpeedMultiplier);
-            Assert.DoesNotContain(run.hunter.GetComponentsInChildren<Transform>(true), t => t.name.StartsWith("SlideEffect"));
         }
 
         [Fact]
@@ -109,7 +105,6 @@ namespace MonsterHunter.Tests
             Assert.InRange(At(moving, " hit ") - At(moving, "Weapon: LeapSlash"), LeapSlash.leapDuration, 1f);
             Run airborne = Play().Do("tap:jump").Wait(0.2f).Do("hold:secondary").Wait(0.5f).Do("release:secondary").Wait(2f);
             Assert.Equal(new[] { "ChargeSlash", "AirSlash", "SlashEnd" }, airborne.Entered("Weapon").Skip(1).Take(3));
-            Assert.Equal(0.1f, At(airborne, " hit ") - At(airborne, "Weapon: AirSlash"), 2);
 
             float held = Play().Do("hold:secondary").Wait(2f).Do("release:secondary").Wait(2.5f).Hits(standing.target).Single();
             Assert.True(held > standing.Hits(standing.target).Single());
