@@ -34,13 +34,13 @@ namespace MonsterHunter.SkillStates
             if (base.cachedModelTransform)
             {
                 RagdollController component = base.cachedModelTransform.GetComponent<RagdollController>();
-                if ((bool)component)
+                if (component)
                 {
                     // Each bone is moved to the ragdoll layer and activated, so inactive bones
                     // also take part in the physics.
                     foreach (Transform transform in component.bones)
                     {
-                        if ((bool)transform)
+                        if (transform)
                         {
                             transform.gameObject.layer = LayerIndex.ragdoll.intVal;
                             transform.gameObject.SetActive(true);

@@ -19,10 +19,10 @@ namespace MonsterHunter.SkillStates.Emote
 		{
 			base.OnExit();
 			// Either the model or the component may be absent; the trails are then left alone.
-			if ((bool)modelLocator && (bool)modelLocator.modelTransform)
+			if (modelLocator && modelLocator.modelTransform)
 			{
 				MonsterHunterAnimationEvents component = modelLocator.modelTransform.GetComponent<MonsterHunterAnimationEvents>();
-				if ((bool)component)
+				if (component)
 				{
 					component.EndTrails();
 				}

@@ -31,7 +31,7 @@ namespace MonsterHunter.SkillStates.Emote
 			// Rounded to a whole number from 0 to 100; other peers keep the value they were sent.
 			if (base.isAuthority) rng = Mathf.RoundToInt(UnityEngine.Random.value * 100f);
 			base.OnEnter();
-			if ((bool)GetComponent<MonsterHunterController>())
+			if (GetComponent<MonsterHunterController>())
 			{
 				base.PlayCrossfade("Gesture Additive, Left", "ToggleMusic", "Emote.playbackRate", duration, 0.05f);
 			}
@@ -56,17 +56,17 @@ namespace MonsterHunter.SkillStates.Emote
 		{
 			Transform transform = FindModelChild("HeadphonesModel");
 			MusicPlayer component = GetComponent<MusicPlayer>();
-			if ((bool)component)
+			if (component)
 			{
 				Destroy(component);
-				if ((bool)transform)
+				if (transform)
 				{
 					transform.gameObject.SetActive(false);
 				}
 			}
 			else
 			{
-				if ((bool)transform)
+				if (transform)
 				{
 					transform.gameObject.SetActive(true);
 				}

@@ -84,7 +84,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter
         {
             base.FixedUpdate();
 
-            if ((bool)animator)
+            if (animator)
             {
                 bool inCombat = false;
                 // Counts as in combat when either the danger timer or the combat timer has not run

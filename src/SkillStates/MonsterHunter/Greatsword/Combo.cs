@@ -564,7 +564,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
         public override void OnDeserialize(NetworkReader reader)
         {
             base.OnDeserialize(reader);
-            this.swingIndex = (int)reader.ReadByte();
+            this.swingIndex = reader.ReadByte();
         }
     }
 }

@@ -63,7 +63,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             HitBoxGroup hitBoxGroup = null;
             Transform modelTransform = GetModelTransform();
             string hitboxString = "Sword";
-            if ((bool)modelTransform)
+            if (modelTransform)
             {
                 hitBoxGroup = Array.Find(modelTransform.GetComponents<HitBoxGroup>(), (HitBoxGroup element) => element.groupName == hitboxString);
             }
@@ -118,7 +118,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
                 num4 += num3 / num2;
             }
             attack.damage *= num4;
-            if ((bool)monsterHunter && (bool)monsterHunter.swordTrail)
+            if (monsterHunter && monsterHunter.swordTrail)
                 monsterHunter.swordTrail.Emit = true;
         }
 
@@ -127,7 +127,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             if (base.isAuthority)
                 attack.Fire();
             base.OnExit();
-            if ((bool)monsterHunter && (bool)monsterHunter.swordTrail)
+            if (monsterHunter && monsterHunter.swordTrail)
                 monsterHunter.swordTrail.Emit = false;
         }
 
@@ -164,15 +164,15 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             else
             {
                 stopwatch += 0.05f * Time.deltaTime;
-                if ((bool)base.characterMotor)
+                if (base.characterMotor)
                     base.characterMotor.velocity = Vector3.zero;
-                if ((bool)animator)
+                if (animator)
                 {
                     animator.SetFloat("Action.playbackRate", 0.05f);
                 }
             }
             // Zoom grows with charge: 0 gives 0.5, 2 gives 2.0.
-            monsterHunter.SetZoom(0.5f + (float)charge * 0.75f, 1f);
+            monsterHunter.SetZoom(0.5f + charge * 0.75f, 1f);
             // From 0.95 × duration (0.38 s with the default 0.4) the authority tries the attack
             // every tick; Fire returns true when it lands a hit.
             if (stopwatch >= 0.95f * duration)
@@ -186,7 +186,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
                         hitStopCachedState = CreateHitStopCachedState(base.characterMotor, animator, "Action.playbackRate");
                         // Example: charge 2 gives 0.04 + 0.14 = 0.18 s, and boosted gives 0.405 s,
                         // before the division by hitCount.
-                        hitPauseTimer = 0.04f + (float)charge * 0.07f;
+                        hitPauseTimer = 0.04f + charge * 0.07f;
                         if (isBoosted)
                             hitPauseTimer *= 2.25f;
                         inHitPause = true;

@@ -106,7 +106,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
             base.characterDirection.forward = base.characterDirection.moveVector;
             HitBoxGroup hitBoxGroup = null;
             Transform modelTransform = GetModelTransform();
-            if ((bool)(Object)modelTransform)
+            if (modelTransform)
             {
                 // The model's hitbox group named Sword is used; it stays null if there is no model
                 // or no such group.
@@ -139,7 +139,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
         public override void OnExit()
         {
             base.OnExit();
-            if ((bool)monsterHunter && (bool)monsterHunter.swordTrail)
+            if (monsterHunter && monsterHunter.swordTrail)
                 monsterHunter.swordTrail.Emit = false;
             if (inHitPause)
             {
@@ -151,7 +151,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
         }
         protected virtual void HandleTrail()
         {
-            if ((bool)monsterHunter && (bool)monsterHunter.swordTrail)
+            if (monsterHunter && monsterHunter.swordTrail)
             {
                 // The trail emits only while the stopwatch is between 10 and 45 percent of
                 // duration.
@@ -176,10 +176,10 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
                 // Example: attack speed 2 gives a 0.05 second pause.
                 hitPauseTimer = 0.1f / attackSpeedStat;
                 inHitPause = true;
-                if ((bool)swingEffectInstance)
+                if (swingEffectInstance)
                 {
                     ScaleParticleSystemDuration component = swingEffectInstance.GetComponent<ScaleParticleSystemDuration>();
-                    if ((bool)component)
+                    if (component)
                         component.newDuration = 20f;
                 }
             }
@@ -200,7 +200,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
             {
                 hasFired = true;
                 PlaySound("sfx_mh_swing", loop: true);
-                if ((bool)(Object)base.characterMotor)
+                if (base.characterMotor)
                 {
                     // The swing gives a small hop: velocity falls to three quarters and 6 is added
                     // upward.
@@ -218,11 +218,11 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
                 effectPrefab = whirlwindEffect;
                 string muzzleString = "Swing3Muzzle";
                 Transform modelTransform = FindModelChild(muzzleString);
-                if ((bool)modelTransform)
+                if (modelTransform)
                 {
                     swingEffectInstance = Object.Instantiate(effectPrefab, modelTransform);
                     ScaleParticleSystemDuration component7 = swingEffectInstance.GetComponent<ScaleParticleSystemDuration>();
-                    if ((bool)component7)
+                    if (component7)
                         component7.newDuration = component7.initialDuration;
                 }
             }
@@ -241,7 +241,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
         {
             base.FixedUpdate();
             StartAimMode(0.5f);
-            if ((bool)animator)
+            if (animator)
                 animator.SetBool("inCombat", value: true);
             // The pause timer counts down every tick, so it goes negative outside a pause; the
             // inHitPause check guards its use.
@@ -266,10 +266,10 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
                     base.characterMotor.Motor.ForceUnground();
                     base.characterMotor.velocity = storedVelocity;
                 }
-                if ((bool)swingEffectInstance)
+                if (swingEffectInstance)
                 {
                     ScaleParticleSystemDuration component = swingEffectInstance.GetComponent<ScaleParticleSystemDuration>();
-                    if ((bool)component)
+                    if (component)
                         component.newDuration = component.initialDuration;
                 }
             }
@@ -282,9 +282,9 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
             else
             {
                 stopwatch += 0.05f * Time.deltaTime;
-                if ((bool)base.characterMotor)
+                if (base.characterMotor)
                     base.characterMotor.velocity = Vector3.zero;
-                if ((bool)animator)
+                if (animator)
                     animator.SetFloat("Action.playbackRate", 0.05f);
             }
 
@@ -299,7 +299,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
                     effectPrefab = critSwingEffect;
                 string muzzleString = "Swing3Muzzle";
                 Transform modelTransform = FindModelChild(muzzleString);
-                if ((bool)modelTransform)
+                if (modelTransform)
                     Object.Instantiate(effectPrefab, modelTransform);
                 PlaySound("sfx_mh_swing", loop: true);
             }
@@ -312,7 +312,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
                     effectPrefab = critSwingEffect;
                 string muzzleString = "Swing3Muzzle";
                 Transform modelTransform = FindModelChild(muzzleString);
-                if ((bool)modelTransform)
+                if (modelTransform)
                     Object.Instantiate(effectPrefab, modelTransform);
                 PlaySound("sfx_mh_swing", loop: true);
             }

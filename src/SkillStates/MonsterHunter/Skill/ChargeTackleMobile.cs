@@ -100,7 +100,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Skill
             {
                 charged = true;
                 PlaySound("sfx_mh_charge_max", loop: true);
-                if ((bool)modelLocator && (bool)modelLocator.modelTransform)
+                if (modelLocator && modelLocator.modelTransform)
                 {
                     TemporaryOverlayInstance temporaryOverlay = TemporaryOverlayManager.AddOverlay(modelLocator.modelTransform.gameObject);
                     temporaryOverlay.duration = 1f;
@@ -134,7 +134,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Skill
                 // Only the authority decides on release, and the 0.1 second minimum stops a tap
                 // from ending the charge on its first tick. Example: releasing after 1 second of a
                 // 2 second duration passes a charge of 0.5.
-                if ((bool)base.inputBank && !base.inputBank.skill3.down && stopwatch >= 0.1f)
+                if (base.inputBank && !base.inputBank.skill3.down && stopwatch >= 0.1f)
                 {
                     this.outer.SetNextState(new TackleStartup
                     {

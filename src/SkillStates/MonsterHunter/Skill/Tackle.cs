@@ -60,7 +60,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Skill
             HitBoxGroup hitBoxGroup = null;
             Transform modelTransform = GetModelTransform();
             string hitboxString = "Body";
-            if ((bool)modelTransform)
+            if (modelTransform)
             {
                 // The model's hitbox group named Body is used; if the model or the group is
                 // missing, hitBoxGroup stays null.
@@ -107,7 +107,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Skill
                 origin = characterBody.corePosition,
                 rotation = Util.QuaternionSafeLookRotation(slipVector)
             }, transmit: false);
-            if ((bool)modelLocator && (bool)modelLocator.modelTransform)
+            if (modelLocator && modelLocator.modelTransform)
             {
                 TemporaryOverlayInstance temporaryOverlay = TemporaryOverlayManager.AddOverlay(modelLocator.modelTransform.gameObject);
                 temporaryOverlay.duration = 3;
@@ -149,7 +149,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Skill
                 if (attack.Fire(null))
                 {
                     PlaySound("sfx_mh_impact_blast", loop: true);
-                    if ((bool)modelLocator && (bool)modelLocator.modelTransform)
+                    if (modelLocator && modelLocator.modelTransform)
                     {
                         TemporaryOverlayInstance temporaryOverlay = TemporaryOverlayManager.AddOverlay(modelLocator.modelTransform.gameObject);
                         temporaryOverlay.duration = 1f;

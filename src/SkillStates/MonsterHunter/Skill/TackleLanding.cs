@@ -57,7 +57,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Skill
             }, transmit: false);
             PlaySound("sfx_mh_impact_ground", loop: true);
             PlaySound("sfx_mh_impact_blast", loop: true);
-            if ((bool)modelLocator && (bool)modelLocator.modelTransform)
+            if (modelLocator && modelLocator.modelTransform)
             {
                 TemporaryOverlayInstance temporaryOverlay = TemporaryOverlayManager.AddOverlay(modelLocator.modelTransform.gameObject);
                 temporaryOverlay.duration = 1f;
@@ -74,7 +74,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Skill
             base.OnExit();
             // The aim weights are forced back to 1 here, because an early exit leaves the Update
             // ramp partway.
-            if ((bool)(Object)this.modelAnimator)
+            if (this.modelAnimator)
             {
                 this.modelAnimator.SetFloat(AnimationParameters.aimWeight, 1f);
                 this.modelAnimator.SetLayerWeight(this.modelAnimator.GetLayerIndex("AimPitch"), 1f);
@@ -88,7 +88,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Skill
         public override void Update()
         {
             base.Update();
-            if ((bool)(Object)this.modelAnimator)
+            if (this.modelAnimator)
             {
                 // The weight stays 0 for the first 0.5 seconds and then ramps to 1 at duration.
                 // Example: with duration 2, an age of 1.25 gives (1.25 − 0.5) / 1.5 = 0.5.

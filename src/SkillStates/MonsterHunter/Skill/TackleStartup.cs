@@ -31,7 +31,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Skill
             base.PlayAnimation("FullBody, Override", "ChargeTackle", "Action.playbackRate", duration, 0.1f);
             characterMotor.velocity *= 0f;
             PlaySound("sfx_mh_tackle_charge_max", loop: true);
-            if ((bool)modelLocator && (bool)modelLocator.modelTransform)
+            if (modelLocator && modelLocator.modelTransform)
             {
                 TemporaryOverlayInstance temporaryOverlay = TemporaryOverlayManager.AddOverlay(modelLocator.modelTransform.gameObject);
                 // The overlay lasts exactly as long as the windup.
