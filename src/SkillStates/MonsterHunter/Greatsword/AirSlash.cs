@@ -92,7 +92,6 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             // For example, charge 2 with boost becomes 3, and at attack speed 1 the damage is 3.5
             // × damageStat × 4 = 14 × damageStat, before the health factor below.
             if(isBoosted) charge++;
-            float BUFF = damageCoefficient;
 
             attack = new OverlapAttack();
             attack.damageType = DamageTypeCombo.GenericSecondary;
@@ -102,7 +101,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             attack.teamIndex = GetTeam();
             // Damage grows linearly with charge and with attack speed. At charge 0 and attack
             // speed 1 it is 3.5 × damageStat.
-            attack.damage = BUFF * damageStat * (1 + charge) * attackSpeedStat;
+            attack.damage = damageCoefficient * damageStat * (1 + charge) * attackSpeedStat;
             attack.procCoefficient = 1f;
             attack.hitEffectPrefab = MonsterHunterAssets.slashImpactEffect;
             attack.forceVector = -Vector3.up * 6000f;

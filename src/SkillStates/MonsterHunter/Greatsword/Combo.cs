@@ -217,7 +217,6 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             // Lets a jump made during a hit pause survive the pause; OnExit removes the handler.
             base.characterBody.OnJump += CharacterBody_OnJump;
 
-            float num = this.damageCoefficient;
             HitBoxGroup hitBoxGroup = null;
             Transform modelTransform = base.GetModelTransform();
             if (modelTransform)
@@ -234,7 +233,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             this.attack.teamIndex = base.GetTeam();
             // Damage is fixed at entry from damageStat. Crit is rolled once, so every target of
             // this swing shares the same crit result and impact effect.
-            this.attack.damage = num * this.damageStat;
+            this.attack.damage = this.damageCoefficient * this.damageStat;
             this.attack.procCoefficient = 1f;
             this.attack.hitEffectPrefab = MonsterHunterAssets.slashImpactEffect;
             this.attack.forceVector = Vector3.zero;
@@ -478,11 +477,9 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
                 if (animator) animator.SetFloat("Action.playbackRate", 0.05f);
             }
 
-            var durationModifier = attackStartTime;
-
             // The window is inclusive at both ends; at a 1.2 s duration FireAttackUpdate runs on
             // every tick with the stopwatch between 0.408 and 0.6.
-            var valid = stopwatch >= duration * durationModifier && stopwatch <= duration * this.attackEndTime;
+            var valid = stopwatch >= duration * attackStartTime && stopwatch <= duration * this.attackEndTime;
 
             if (valid)
             {

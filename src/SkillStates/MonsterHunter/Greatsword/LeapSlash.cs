@@ -125,8 +125,6 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             // damage, hit pause and zoom.
             if (isBoosted) charge++;
 
-            float num = damageCoefficient;
-
             this.attack = new OverlapAttack();
             this.attack.damageType = DamageTypeCombo.GenericSecondary;
             this.attack.damageType.damageSource = DamageSource.Secondary;
@@ -136,7 +134,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             // Example: charge 2, damageStat 12 and attack speed 1 give 7 × 12 × 3 × 1 = 252 before
             // the health bonus. Attack speed multiplies damage here instead of shortening the
             // leap.
-            this.attack.damage = num * this.damageStat * (1 + charge) * this.attackSpeedStat;
+            this.attack.damage = damageCoefficient * this.damageStat * (1 + charge) * this.attackSpeedStat;
             this.attack.procCoefficient = 1f;
             this.attack.hitEffectPrefab = MonsterHunterAssets.slashImpactEffect;
             this.attack.forceVector = -Vector3.up * 6000f;

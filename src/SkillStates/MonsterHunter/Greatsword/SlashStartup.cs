@@ -71,7 +71,6 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             // charge 3 in every later check.
             if (isBoosted)
                 charge++;
-            float num = damageCoefficient;
             attack = new OverlapAttack();
             attack.damageType = DamageTypeCombo.Generic;
             attack.damageType.damageSource = DamageSource.Secondary;
@@ -80,7 +79,7 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             attack.teamIndex = GetTeam();
             // Example: coefficient 7, damageStat 12, charge 2 and attack speed 1 give 7 × 12 × 3 ×
             // 1 = 252, before the health multiplier below.
-            attack.damage = num * damageStat * (1 + charge) * attackSpeedStat;
+            attack.damage = damageCoefficient * damageStat * (1 + charge) * attackSpeedStat;
             attack.procCoefficient = 1f;
             attack.hitEffectPrefab = MonsterHunterAssets.slashImpactEffect;
             attack.forceVector = -Vector3.up * 6000f;

@@ -115,13 +115,12 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
 
             PlayCrossfade("FullBody, Override", "Moonbreaker", "Action.playbackRate", duration, 0.1f);
 
-            float num = damageCoefficient;
             attack = new OverlapAttack();
             attack.damageType = DamageTypeCombo.GenericSpecial;
             attack.attacker = base.gameObject;
             attack.inflictor = base.gameObject;
             attack.teamIndex = GetTeam();
-            attack.damage = num * damageStat;
+            attack.damage = damageCoefficient * damageStat;
             attack.procCoefficient = 1f;
             attack.hitEffectPrefab = slashImpactEffect;
             attack.forceVector = Vector3.zero;
@@ -317,10 +316,9 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
                 PlaySound("sfx_mh_swing", loop: true);
             }
 
-            float num = attackStartTime;
             // The attack fires on every tick inside the window; ticks outside it skip FireAttack
             // entirely, including the first-swing setup.
-            if (stopwatch >= duration * num && stopwatch <= duration * attackEndTime)
+            if (stopwatch >= duration * attackStartTime && stopwatch <= duration * attackEndTime)
             {
                 FireAttack();
             }

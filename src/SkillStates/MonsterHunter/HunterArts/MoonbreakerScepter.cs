@@ -429,11 +429,9 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
                 PlaySound("sfx_mh_swing");
             }
             
-            float StartTimer = attackStartTime;
-
             // At attack speed 1, FireAttack runs on every tick from 0.201s to 0.6255s of
             // stopwatch.
-            if (stopwatch >= duration * StartTimer && stopwatch <= duration * attackEndTime)
+            if (stopwatch >= duration * attackStartTime && stopwatch <= duration * attackEndTime)
             {
                 FireAttack();
             }            

@@ -63,15 +63,13 @@ namespace MonsterHunter.SkillStates.SwaxeHunterStates.Swaxe {
 				hitBoxGroup = Array.Find<HitBoxGroup>(modelTransform.GetComponents<HitBoxGroup>(), (HitBoxGroup element) => element.groupName == this.hitboxGroupName);
 			}
 
-			float damageCoefficient = this.damageCoefficient;
-
 			this.attack = new OverlapAttack
 			{
 				damageType = DamageTypeCombo.GenericPrimary,
 				attacker = base.gameObject,
 				inflictor = base.gameObject,
 				teamIndex = base.GetTeam(),
-				damage = damageCoefficient * this.damageStat,
+				damage = this.damageCoefficient * this.damageStat,
 				procCoefficient = 1f,
 				hitEffectPrefab = MonsterHunterAssets.slashImpactEffect,
 				forceVector = Vector3.zero,
@@ -173,9 +171,8 @@ namespace MonsterHunter.SkillStates.SwaxeHunterStates.Swaxe {
 				this.stopwatch += 0.05f * Time.deltaTime;
 			}
 
-            float attackStartTime = this.attackStartTime;
 			// Both ends of the window are inclusive, and the attack fires on every tick inside it.
-			if (this.stopwatch >= this.duration * attackStartTime && this.stopwatch <= this.duration * attackEndTime)
+			if (this.stopwatch >= this.duration * this.attackStartTime && this.stopwatch <= this.duration * attackEndTime)
             {
 				FireAttackUpdate();
             }
