@@ -226,13 +226,13 @@ namespace MonsterHunter.Modules
             dischargeCrosshairPrefab.transform.Find("StockCountHolder, Secondary").gameObject.SetActive(false);
             dischargeCrosshairPrefab.transform.Find("Box").gameObject.SetActive(false);
 
-            GameObject tackleGauge2 = UnityEngine.Object.Instantiate(mainAssetBundle.LoadAsset<GameObject>("RobTackleGauge"));
-            tackleGauge2.transform.parent = dischargeCrosshairPrefab.transform;
+            GameObject dischargeGauge = UnityEngine.Object.Instantiate(mainAssetBundle.LoadAsset<GameObject>("RobTackleGauge"));
+            dischargeGauge.transform.parent = dischargeCrosshairPrefab.transform;
             // The gauge sits at the crosshair origin, unlike the tackle variant's offset of -80,
             // so it overlaps the aim point.
-            tackleGauge2.transform.localPosition = new Vector3(0, 0, 0);
-            tackleGauge2.transform.localScale = Vector3.one * 1.5f;
-            tackleGauge2.AddComponent<TackleGauge>();
+            dischargeGauge.transform.localPosition = new Vector3(0, 0, 0);
+            dischargeGauge.transform.localScale = Vector3.one * 1.5f;
+            dischargeGauge.AddComponent<TackleGauge>();
             #endregion
 
             #region Item gained

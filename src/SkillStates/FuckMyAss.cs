@@ -25,28 +25,28 @@ namespace MonsterHunter.SkillStates
             base.OnEnter();
             // The launch is 3 units up plus the motor's velocity: a body moving at (5,0,0) is
             // thrown with (5,3,0). The motor is then disabled so it stops driving the body.
-            Vector3 vector = Vector3.up * 3f;
+            Vector3 ragdollForce = Vector3.up * 3f;
             if (base.characterMotor)
             {
-                vector += base.characterMotor.velocity;
+                ragdollForce += base.characterMotor.velocity;
                 base.characterMotor.enabled = false;
             }
             if (base.cachedModelTransform)
             {
-                RagdollController component = base.cachedModelTransform.GetComponent<RagdollController>();
-                if (component)
+                RagdollController ragdollController = base.cachedModelTransform.GetComponent<RagdollController>();
+                if (ragdollController)
                 {
                     // Each bone is moved to the ragdoll layer and activated, so inactive bones
                     // also take part in the physics.
-                    foreach (Transform transform in component.bones)
+                    foreach (Transform bone in ragdollController.bones)
                     {
-                        if (transform)
+                        if (bone)
                         {
-                            transform.gameObject.layer = LayerIndex.ragdoll.intVal;
-                            transform.gameObject.SetActive(true);
+                            bone.gameObject.layer = LayerIndex.ragdoll.intVal;
+                            bone.gameObject.SetActive(true);
                         }
                     }
-                    component.BeginRagdoll(vector);
+                    ragdollController.BeginRagdoll(ragdollForce);
                 }
             }
         }

@@ -291,7 +291,7 @@ namespace MonsterHunter.Content.Components
         /// Starts at the value that FixedUpdate and OnDestroy compare against to tell whether the
         /// camera's base depth has been captured yet.
         /// </summary>
-        private float z = 0.01337f;
+        private float baseCameraDepth = 0.01337f;
 
         private void SetInventoryHook()
         {
@@ -364,7 +364,7 @@ namespace MonsterHunter.Content.Components
                         // Captures the camera's base depth on the first tick camera params exist,
                         // so zoom offsets are always added to the original value rather than
                         // stacking.
-                        if(z == 0.01337f)z = cameraParams.data.idealLocalCameraPos.value.z;
+                        if(baseCameraDepth == 0.01337f)baseCameraDepth = cameraParams.data.idealLocalCameraPos.value.z;
                         // Once the SetZoom duration has run out, the target returns to 0 and the
                         // camera eases back to its base depth.
                         if (zoomResetStopwatch <= 0f) targetZoom = 0f;
@@ -372,7 +372,7 @@ namespace MonsterHunter.Content.Components
                         // at the default 2 the camera closes most of the gap within about a
                         // second.
                         zoom = Mathf.Lerp(zoom, targetZoom, Time.fixedDeltaTime * zoomSmoothSpeed);
-                        cameraParams.data.idealLocalCameraPos.value.z = z + zoom;
+                        cameraParams.data.idealLocalCameraPos.value.z = baseCameraDepth + zoom;
                     }
                 }
             }
@@ -399,9 +399,9 @@ namespace MonsterHunter.Content.Components
             }
 
             // Restores the base depth only if one was captured and the camera params still exist.
-            if (z != 0.01337f && !cameraParams.IsNullOrDestroyed())
+            if (baseCameraDepth != 0.01337f && !cameraParams.IsNullOrDestroyed())
             {
-                cameraParams.data.idealLocalCameraPos.value.z = z;
+                cameraParams.data.idealLocalCameraPos.value.z = baseCameraDepth;
             }
         }
 

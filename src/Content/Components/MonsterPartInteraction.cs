@@ -49,13 +49,13 @@ namespace MonsterHunter.Content.Components
             if (opened) return Interactability.Disabled;
             if (activator)
             {
-                CharacterBody c = activator.GetComponent<CharacterBody>();
-                if (c)
+                CharacterBody body = activator.GetComponent<CharacterBody>();
+                if (body)
                 {
                     // Bodies without a MonsterHunterController can't collect parts. An activator
                     // with no CharacterBody skips this check.
-                    MonsterHunterController i = c.GetComponent<MonsterHunterController>();
-                    if (!i) return Interactability.Disabled;
+                    MonsterHunterController monsterHunter = body.GetComponent<MonsterHunterController>();
+                    if (!monsterHunter) return Interactability.Disabled;
                 }
                 // The first availability check from an eligible activator starts the interaction
                 // itself, so the part is collected without a button press.
@@ -150,21 +150,21 @@ namespace MonsterHunter.Content.Components
                 writer.Write(this.opened);
                 return true;
             }
-            bool flag = false;
+            bool wroteDirtyBits = false;
             if ((base.syncVarDirtyBits & 1U) != 0U)
             {
-                if (!flag)
+                if (!wroteDirtyBits)
                 {
                     writer.WritePackedUInt32(base.syncVarDirtyBits);
-                    flag = true;
+                    wroteDirtyBits = true;
                 }
                 writer.Write(this.opened);
             }
-            if (!flag)
+            if (!wroteDirtyBits)
             {
                 writer.WritePackedUInt32(base.syncVarDirtyBits);
             }
-            return flag;
+            return wroteDirtyBits;
         }
 
         public override void OnDeserialize(NetworkReader reader, bool initialState)
@@ -176,8 +176,8 @@ namespace MonsterHunter.Content.Components
             }
             // Reads the mask written by OnSerialize. When bit 1 is clear, opened keeps its current
             // value.
-            int num = (int)reader.ReadPackedUInt32();
-            if ((num & 1) != 0)
+            uint dirtyBits = reader.ReadPackedUInt32();
+            if ((dirtyBits & 1U) != 0U)
             {
                 opened = reader.ReadBoolean();
             }

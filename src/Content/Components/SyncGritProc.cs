@@ -34,14 +34,14 @@ namespace MonsterHunter.Content.Components
 
         public void OnReceived()
         {
-            GameObject masterObj = Util.FindNetworkObject(netId);
+            GameObject bodyObject = Util.FindNetworkObject(netId);
 
             // A peer where the object is not found, or has no GritHandler, does nothing.
-            if (!masterObj) return;
+            if (!bodyObject) return;
 
-            GritHandler tracker = masterObj.GetComponent<GritHandler>();
-            if (tracker)
-                tracker.TryProc();
+            GritHandler gritHandler = bodyObject.GetComponent<GritHandler>();
+            if (gritHandler)
+                gritHandler.TryProc();
         }
 
         public void Serialize(NetworkWriter writer)

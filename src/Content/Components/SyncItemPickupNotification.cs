@@ -34,16 +34,16 @@ namespace MonsterHunter.Content.Components
         }
         public void OnReceived()
         {
-            GameObject masterObj = Util.FindNetworkObject(netId);
+            GameObject bodyObject = Util.FindNetworkObject(netId);
 
-            if (!masterObj) return;
+            if (!bodyObject) return;
 
-            CharacterBody tracker = masterObj.GetComponent<CharacterBody>();
-            if (tracker)
+            CharacterBody body = bodyObject.GetComponent<CharacterBody>();
+            if (body)
             {
                 // Every receiver resolves the object, but only the peer with effective authority
                 // over the body queues the notification, so it appears only for that player.
-                if (tracker.hasEffectiveAuthority)
+                if (body.hasEffectiveAuthority)
                 {
                     // The Int32 is cast back to ItemIndex. Nothing is queued when no
                     // MonsterPartNotificationHandler instance exists.

@@ -33,15 +33,15 @@ namespace MonsterHunter.Content.Components
         }
         public void OnReceived()
         {
-            GameObject masterObj = Util.FindNetworkObject(netId);
+            GameObject bodyObject = Util.FindNetworkObject(netId);
 
             // A receiver where the object is not found, or has no controller, does nothing.
-            if (!masterObj) return;
+            if (!bodyObject) return;
 
-            MonsterHunterController tracker = masterObj.GetComponent<MonsterHunterController>();
-            if (tracker)
+            MonsterHunterController monsterHunter = bodyObject.GetComponent<MonsterHunterController>();
+            if (monsterHunter)
             {
-                tracker.ClientGetMonsterPart(index);
+                monsterHunter.ClientGetMonsterPart(index);
             }
         }
 

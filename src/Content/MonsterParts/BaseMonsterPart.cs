@@ -67,8 +67,8 @@ namespace MonsterHunter.Content.MonsterParts
         private System.Xml.Linq.XDocument XmlUtility_ToXml(On.RoR2.XmlUtility.orig_ToXml orig, UserProfile userProfile)
         {
             var doc = orig(userProfile);
-            PartAmount classAbilities;
-            var owned = partTrackers.TryGetValue(userProfile, out classAbilities) ? classAbilities.ownedParts : default;
+            PartAmount partAmount;
+            var owned = partTrackers.TryGetValue(userProfile, out partAmount) ? partAmount.ownedParts : default;
             doc?.Root?.SetElementValue(xmlKey, owned);
             return doc;
         }
@@ -80,8 +80,8 @@ namespace MonsterHunter.Content.MonsterParts
             {
                 // A missing element, empty text, or a value outside the uint range such as "-1"
                 // fails to parse and loads as 0.
-                uint.TryParse(doc?.Root?.Element(xmlKey)?.Value, out uint lvl);
-                partTrackers.GetOrCreateValue(profile).ownedParts = lvl;
+                uint.TryParse(doc?.Root?.Element(xmlKey)?.Value, out uint ownedParts);
+                partTrackers.GetOrCreateValue(profile).ownedParts = ownedParts;
             }
             return profile;
         }

@@ -21,10 +21,10 @@ namespace MonsterHunter.SkillStates.Emote
 			// Either the model or the component may be absent; the trails are then left alone.
 			if (modelLocator && modelLocator.modelTransform)
 			{
-				MonsterHunterAnimationEvents component = modelLocator.modelTransform.GetComponent<MonsterHunterAnimationEvents>();
-				if (component)
+				MonsterHunterAnimationEvents animationEvents = modelLocator.modelTransform.GetComponent<MonsterHunterAnimationEvents>();
+				if (animationEvents)
 				{
-					component.EndTrails();
+					animationEvents.EndTrails();
 				}
 			}
 		}

@@ -23,7 +23,7 @@ namespace MonsterHunter.SkillStates.Emote
 		/// <summary>
 		/// Latches after the first toggle, so later ticks past the threshold do nothing.
 		/// </summary>
-		private bool boom = false;
+		private bool hasToggled = false;
 		private int rng;
 
 		public override void OnEnter()
@@ -40,9 +40,9 @@ namespace MonsterHunter.SkillStates.Emote
 		public override void FixedUpdate()
 		{
 			base.FixedUpdate();
-			if (!boom && base.fixedAge >= 0.25f * duration)
+			if (!hasToggled && base.fixedAge >= 0.25f * duration)
 			{
-				boom = true;
+				hasToggled = true;
 				TryToggleMusic();
 				Util.PlaySound("sfx_hunk_button_click", base.gameObject);
 			}
@@ -54,50 +54,50 @@ namespace MonsterHunter.SkillStates.Emote
 
 		private void TryToggleMusic()
 		{
-			Transform transform = FindModelChild("HeadphonesModel");
-			MusicPlayer component = GetComponent<MusicPlayer>();
-			if (component)
+			Transform headphones = FindModelChild("HeadphonesModel");
+			MusicPlayer musicPlayer = GetComponent<MusicPlayer>();
+			if (musicPlayer)
 			{
-				Destroy(component);
-				if (transform)
+				Destroy(musicPlayer);
+				if (headphones)
 				{
-					transform.gameObject.SetActive(false);
+					headphones.gameObject.SetActive(false);
 				}
 			}
 			else
 			{
-				if (transform)
+				if (headphones)
 				{
-					transform.gameObject.SetActive(true);
+					headphones.gameObject.SetActive(true);
 				}
 				if (base.isAuthority)
 				{
-					component = base.gameObject.AddComponent<MusicPlayer>();
-					component.bgmString = "Play_Dante_SDT_System_Devils_Never_Cry";
+					musicPlayer = base.gameObject.AddComponent<MusicPlayer>();
+					musicPlayer.bgmString = "Play_Dante_SDT_System_Devils_Never_Cry";
 					// The checks overwrite in order of falling thresholds, so the smallest
 					// matching one wins: rng 15 passes < 60, < 40 and < 20 but fails < 10, ending
 					// on the < 20 string. Values from 60 to 100 keep the first string.
 					if (rng < 60)
-						component.bgmString = "Play_Dante_SDT_System_Fighting_Breath";
+						musicPlayer.bgmString = "Play_Dante_SDT_System_Fighting_Breath";
 					if (rng < 40)
-						component.bgmString = "Play_Dante_SDT_System_Devil_May_Cry_Anime";
+						musicPlayer.bgmString = "Play_Dante_SDT_System_Devil_May_Cry_Anime";
 					if (rng < 20)
-						component.bgmString = "Play_Dante_SDT_System_Burn_In_Hell";
+						musicPlayer.bgmString = "Play_Dante_SDT_System_Burn_In_Hell";
 					if (rng < 10)
-						component.bgmString = "Play_Dante_SDT_System_Number_One";
+						musicPlayer.bgmString = "Play_Dante_SDT_System_Number_One";
 				}
 				else
 				{
-					component = base.gameObject.AddComponent<MusicPlayer>();
-					component.bgmString = "Play_Dante_SDT_System_Devils_Never_Cry_Local";
+					musicPlayer = base.gameObject.AddComponent<MusicPlayer>();
+					musicPlayer.bgmString = "Play_Dante_SDT_System_Devils_Never_Cry_Local";
 					if (rng < 60)
-						component.bgmString = "Play_Dante_SDT_System_Fighting_Breath_Local";
+						musicPlayer.bgmString = "Play_Dante_SDT_System_Fighting_Breath_Local";
 					if (rng < 40)
-						component.bgmString = "Play_Dante_SDT_System_Devil_May_Cry_Anime_Local";
+						musicPlayer.bgmString = "Play_Dante_SDT_System_Devil_May_Cry_Anime_Local";
 					if (rng < 20)
-						component.bgmString = "Play_Dante_SDT_System_Burn_In_Hell_Local";
+						musicPlayer.bgmString = "Play_Dante_SDT_System_Burn_In_Hell_Local";
 					if (rng < 10)
-						component.bgmString = "Play_Dante_SDT_System_Number_One_Local";
+						musicPlayer.bgmString = "Play_Dante_SDT_System_Number_One_Local";
 				}
 			}
 		}

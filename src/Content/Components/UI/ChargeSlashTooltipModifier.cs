@@ -39,16 +39,16 @@ namespace MonsterHunter.Content.Components.UI
                     // Only the tooltip whose title token matches the secondary skill is rewritten.
                     if (tooltipProvider.titleToken == "ROB_MONSTERHUNTER_BODY_SECONDARY_CHARGESLASH_NAME")
                     {
-                        // For example, base 100 with 30 per level at level 3 gives b = 160. With
-                        // 240 combined health the bonus is 80, num is 1.5, and the text reads
-                        // +50%.
-                        float b = target.baseMaxHealth + target.levelMaxHealth * (target.level - 1);
-                        float bonusHealth = target.healthComponent.fullCombinedHealth - b;
-                        float num = 1f;
-                        if (b > 0 && bonusHealth > 0) num += bonusHealth / b;
-                        // When combined health is below the level-based value, num is held at 1,
-                        // so no bonus is shown.
-                        if (num < 1) num = 1;
+                        // For example, base 100 with 30 per level at level 3 gives baseHealth =
+                        // 160. With 240 combined health the bonus is 80, damageMultiplier is 1.5,
+                        // and the text reads +50%.
+                        float baseHealth = target.baseMaxHealth + target.levelMaxHealth * (target.level - 1);
+                        float bonusHealth = target.healthComponent.fullCombinedHealth - baseHealth;
+                        float damageMultiplier = 1f;
+                        if (baseHealth > 0 && bonusHealth > 0) damageMultiplier += bonusHealth / baseHealth;
+                        // When combined health is below the level-based value, damageMultiplier
+                        // is held at 1, so no bonus is shown.
+                        if (damageMultiplier < 1) damageMultiplier = 1;
 
                         tooltipProvider.overrideBodyText = "";
                         var dmgStyle = "<style=cIsDamage>";
@@ -56,7 +56,7 @@ namespace MonsterHunter.Content.Components.UI
                         var endStyle = "</style>";
 
                         string npDesc = "";
-                        npDesc += $"\n\n{dmgStyle}Current bonus: {healthStyle}+{Mathf.Round((num - 1) * 100)}%{endStyle}{endStyle}";
+                        npDesc += $"\n\n{dmgStyle}Current bonus: {healthStyle}+{Mathf.Round((damageMultiplier - 1) * 100)}%{endStyle}{endStyle}";
 
                         // The body text is rebuilt from the body token on every tick, so the bonus
                         // line is replaced rather than appended again.

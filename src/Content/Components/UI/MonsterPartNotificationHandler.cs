@@ -183,11 +183,11 @@ namespace MonsterHunter.Content.Components.UI
         }
         private MonsterPartNotification CreateNotification(Vector3 startPos, Vector3 endPos)
         {
-            GameObject gameObject = Instantiate(MonsterHunterAssets.mainAssetBundle.LoadAsset<GameObject>("ItemGetPopup"));
-            gameObject.transform.parent = base.transform;
+            GameObject popup = Instantiate(MonsterHunterAssets.mainAssetBundle.LoadAsset<GameObject>("ItemGetPopup"));
+            popup.transform.parent = base.transform;
             // Scales each card by 1.5 relative to the handler's transform.
-            gameObject.transform.localScale = Vector3.one * 1.5f;
-            MonsterPartNotification notification = gameObject.AddComponent<MonsterPartNotification>();
+            popup.transform.localScale = Vector3.one * 1.5f;
+            MonsterPartNotification notification = popup.AddComponent<MonsterPartNotification>();
             notification.activePosition = startPos;
             notification.inactivePosition = endPos;
             return notification;

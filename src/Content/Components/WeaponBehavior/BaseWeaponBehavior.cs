@@ -31,13 +31,13 @@ namespace MonsterHunter.Content.Components.WeaponBehavior
         {
             if (!monsterHunter)
             {
-                CharacterModel x = base.GetComponentInParent<CharacterModel>();
-                if (x)
+                CharacterModel characterModel = base.GetComponentInParent<CharacterModel>();
+                if (characterModel)
                 {
-                    CharacterBody y = x.body;
-                    if (y)
+                    CharacterBody body = characterModel.body;
+                    if (body)
                     {
-                        this.monsterHunter = y.GetComponent<MonsterHunterController>();
+                        this.monsterHunter = body.GetComponent<MonsterHunterController>();
                     }
                 }
             }

@@ -91,15 +91,15 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
                 // The aim's vertical part is raised to at least 1.5 times BaseLeap.minimumY, so a
                 // flat or downward aim still leaps upward.
                 direction.y = Mathf.Max(direction.y, 1.5f * BaseLeap.minimumY);
-                Vector3 a = direction.normalized * (0.9f * BaseLeap.aimVelocity) * moveSpeedStat;
-                Vector3 a2 = Vector3.up * 1.2f;
-                a2 *= BaseLeap.upwardVelocity;
+                Vector3 aimLaunch = direction.normalized * (0.9f * BaseLeap.aimVelocity) * moveSpeedStat;
+                Vector3 upwardLaunch = Vector3.up * 1.2f;
+                upwardLaunch *= BaseLeap.upwardVelocity;
                 // The launch sums three parts: normalized aim scaled by move speed, a fixed upward
                 // push, and a push along the aim's horizontal direction.
-                Vector3 a3 = new Vector3(direction.x, 0f, direction.z).normalized * ( 1.75f *BaseLeap.forwardVelocity);
+                Vector3 forwardLaunch = new Vector3(direction.x, 0f, direction.z).normalized * ( 1.75f *BaseLeap.forwardVelocity);
 
                 this.characterMotor.Motor.ForceUnground(0.1f);
-                this.characterMotor.velocity = a + a2 + a3;
+                this.characterMotor.velocity = aimLaunch + upwardLaunch + forwardLaunch;
 
                 EffectManager.SpawnEffect(LegacyResourcesAPI.Load<GameObject>("Prefabs/Effects/BoostJumpEffect"), new EffectData
                 {

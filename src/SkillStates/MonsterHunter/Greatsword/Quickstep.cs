@@ -34,15 +34,15 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             this.slipVector = ((this.inputBank.moveVector == Vector3.zero) ? base.characterDirection.forward : this.inputBank.moveVector).normalized;
             cachedForward = base.characterDirection.forward;
             Animator modelAnimator = base.GetModelAnimator();
-            Vector3 vector = base.characterDirection ? base.characterDirection.forward : this.slipVector;
+            Vector3 forward = base.characterDirection ? base.characterDirection.forward : this.slipVector;
             // The cross of up and forward points right. dashF and dashR are the dash's forward and
             // right parts; a dash straight right gives 0 and 1, which picks the animation blend.
-            Vector3 rhs = Vector3.Cross(Vector3.up, vector);
-            float num = Vector3.Dot(this.slipVector, vector);
-            float num2 = Vector3.Dot(this.slipVector, rhs);
+            Vector3 right = Vector3.Cross(Vector3.up, forward);
+            float dashForward = Vector3.Dot(this.slipVector, forward);
+            float dashRight = Vector3.Dot(this.slipVector, right);
 
-            modelAnimator.SetFloat("dashF", num);
-            modelAnimator.SetFloat("dashR", num2);
+            modelAnimator.SetFloat("dashF", dashForward);
+            modelAnimator.SetFloat("dashR", dashRight);
 
             base.PlayAnimation("FullBody, Override", "Dash", "Action.playbackRate", this.duration, 0f);
             Util.PlaySound("PaladinDash", base.gameObject);

@@ -65,10 +65,10 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             {
                 // Aim weight rises from 0 at age 0.5 s to 1 at the end: with a 2 s duration, age
                 // 1.25 gives 0.75 / 1.5 = 0.5.
-                float num = Mathf.Clamp01(Util.Remap(age, 0.5f, duration, 0f, 1f));
-                modelAnimator.SetFloat(AnimationParameters.aimWeight, num);
-                modelAnimator.SetLayerWeight(modelAnimator.GetLayerIndex("AimPitch"), num);
-                modelAnimator.SetLayerWeight(modelAnimator.GetLayerIndex("AimYaw"), num);
+                float aimWeight = Mathf.Clamp01(Util.Remap(age, 0.5f, duration, 0f, 1f));
+                modelAnimator.SetFloat(AnimationParameters.aimWeight, aimWeight);
+                modelAnimator.SetLayerWeight(modelAnimator.GetLayerIndex("AimPitch"), aimWeight);
+                modelAnimator.SetLayerWeight(modelAnimator.GetLayerIndex("AimYaw"), aimWeight);
             }
         }
 

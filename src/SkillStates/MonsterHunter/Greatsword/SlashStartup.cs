@@ -109,14 +109,14 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             // Base maximum health scaled by level only. The surplus of full combined health over
             // it becomes a multiplier: base 200 and combined 300 give 1 + 100/200 = 1.5, and no
             // surplus leaves 1.
-            float num2 = base.characterBody.baseMaxHealth + base.characterBody.levelMaxHealth * (base.characterBody.level - 1f);
-            float num3 = base.healthComponent.fullCombinedHealth - num2;
-            float num4 = 1f;
-            if (num2 > 0f && num3 > 0f)
+            float baseHealth = base.characterBody.baseMaxHealth + base.characterBody.levelMaxHealth * (base.characterBody.level - 1f);
+            float bonusHealth = base.healthComponent.fullCombinedHealth - baseHealth;
+            float healthMultiplier = 1f;
+            if (baseHealth > 0f && bonusHealth > 0f)
             {
-                num4 += num3 / num2;
+                healthMultiplier += bonusHealth / baseHealth;
             }
-            attack.damage *= num4;
+            attack.damage *= healthMultiplier;
             if (monsterHunter && monsterHunter.swordTrail)
                 monsterHunter.swordTrail.Emit = true;
         }

@@ -220,9 +220,9 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
                 if (modelTransform)
                 {
                     swingEffectInstance = Object.Instantiate(effectPrefab, modelTransform);
-                    ScaleParticleSystemDuration component7 = swingEffectInstance.GetComponent<ScaleParticleSystemDuration>();
-                    if (component7)
-                        component7.newDuration = component7.initialDuration;
+                    ScaleParticleSystemDuration component = swingEffectInstance.GetComponent<ScaleParticleSystemDuration>();
+                    if (component)
+                        component.newDuration = component.initialDuration;
                 }
             }
             if (base.isAuthority)

@@ -220,17 +220,17 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
         {
             if(base.isAuthority)
             {
-                Vector3 vector = base.GetAimRay().direction;
+                Vector3 aimVector = base.GetAimRay().direction;
 
                 // Halves downward pitch and leaves upward pitch alone: an aim y of -0.8 becomes
                 // -0.4, while 0.6 stays 0.6.
-                vector.y = Mathf.Max(vector.y, vector.y * 0.50f);
+                aimVector.y = Mathf.Max(aimVector.y, aimVector.y * 0.50f);
 
                 Transform meleePivotTransform = base.FindModelChild("MeleePivot");
 
                 // Aligning MeleePivot with the adjusted aim points the hitbox before Fire runs
                 // further down.
-                meleePivotTransform.rotation = Util.QuaternionSafeLookRotation(vector);
+                meleePivotTransform.rotation = Util.QuaternionSafeLookRotation(aimVector);
             }
 
             // The entry effects of the first swing run once. Setting hasFired also ends the

@@ -27,7 +27,7 @@ namespace MonsterHunter.SkillStates.SwaxeHunterStates.Swaxe {
             base.OnEnter();
 			// The callback receives the outgoing hit list; each entry is a struct, so it is
 			// copied, changed and written back.
-			this.attack.modifyOutgoingOverlapInfoCallback = hohboy;
+			this.attack.modifyOutgoingOverlapInfoCallback = GatherHitTargets;
 			this.attack.physForceFlags = RoR2.PhysForceFlags.OrientToForce | RoR2.PhysForceFlags.Upsmash | PhysForceFlags.PullToForce;
 			this.attack.pushAwayForce = 1f;
 			// The damage type has to be assigned before damageSource is set, because assigning
@@ -36,11 +36,11 @@ namespace MonsterHunter.SkillStates.SwaxeHunterStates.Swaxe {
 			this.attack.damageType.damageSource = DamageSource.Utility;
 		}
 
-		private void hohboy(List<OverlapAttack.OverlapInfo> hitList)
+		private void GatherHitTargets(List<OverlapAttack.OverlapInfo> hitList)
         {
             for (int i = 0; i < hitList.Count; i++)
             {
-				CharacterBody b = hitList[i].hurtBox.healthComponent.body;
+				CharacterBody victimBody = hitList[i].hurtBox.healthComponent.body;
 
 				Vector3 dir = this.characterDirection.forward * SwaxeHunter.m3_fade_gather_forward.Value;
 
@@ -48,12 +48,12 @@ namespace MonsterHunter.SkillStates.SwaxeHunterStates.Swaxe {
 				// The gather point is the attacker's feet plus a forward offset. A percent of 1
 				// pulls the target fully onto that point, while 0 leaves it at its own offset
 				// position.
-				Vector3 end = Vector3.Lerp(b.footPosition + dir, start, SwaxeHunter.m3_fade_gather_percent.Value);
+				Vector3 end = Vector3.Lerp(victimBody.footPosition + dir, start, SwaxeHunter.m3_fade_gather_percent.Value);
 
 				// The horizontal velocity covers the distance in the configured time, y is
 				// replaced by a fixed config value, and the result is scaled by the effective-mass
 				// constant and the final multiplier.
-				Vector3 velocity = Trajectory.CalculateInitialHVelocityFromTime(b.footPosition, end, SwaxeHunter.m3_fade_gather_time.Value);
+				Vector3 velocity = Trajectory.CalculateInitialHVelocityFromTime(victimBody.footPosition, end, SwaxeHunter.m3_fade_gather_time.Value);
 				velocity.y = SwaxeHunter.m3_fade_gather_y.Value;
 
 				OverlapAttack.OverlapInfo overlapInfo = hitList[i];
