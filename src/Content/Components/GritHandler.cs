@@ -177,8 +177,7 @@ namespace MonsterHunter.Content.Components
                     // from 0.8 to 0.6 in one tick adds 0.2 grit.
                     if (cachedHealth > healthComponent.healthFraction && cooldown <= 0f)
                     {
-                        float mult = 1f;
-                        grit += mult * (cachedHealth - healthComponent.healthFraction);
+                        grit += cachedHealth - healthComponent.healthFraction;
                         decayStopwatch = decayDelay;
                     }
                     cachedHealth = healthComponent.healthFraction;
@@ -273,13 +272,13 @@ namespace MonsterHunter.Content.Components
         {
             if (!healthComponent) return;
 
-            float am = regenAmount;
-            am /= 3;
-            am /= 8;
+            float tickAmount = regenAmount;
+            tickAmount /= 3;
+            tickAmount /= 8;
 
-            remainingRegenAmount -= am;
+            remainingRegenAmount -= tickAmount;
 
-            if (NetworkServer.active) healthComponent.Heal(am * healthComponent.fullHealth, default(ProcChainMask), false);
+            if (NetworkServer.active) healthComponent.Heal(tickAmount * healthComponent.fullHealth, default(ProcChainMask), false);
         }
 
         private void TryDecay()

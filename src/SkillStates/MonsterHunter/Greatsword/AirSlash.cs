@@ -187,8 +187,6 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
             // it struck something new.
             if (isAuthority && stopwatch >= 0.1f)
             {
-                Ray r = GetAimRay();
-
                 if (attack.Fire())
                 {
                     // first contact does the hit pause

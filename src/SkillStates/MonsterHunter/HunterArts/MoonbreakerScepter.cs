@@ -127,16 +127,14 @@ namespace MonsterHunter.SkillStates.MonsterHunter.HunterArts
             
             PlayCrossfade("FullBody, Override", "Moonbreaker", "Action.playbackRate", duration, 0.1f);
 
-            // Per-hit damage is Moonbreaker's coefficient times damageStat. It is fixed here, so
-            // stat changes during the move do not alter it.
-            float BUFF = Moonbreaker.damageCoefficient;
-
             attack = new OverlapAttack();
             attack.damageType = DamageTypeCombo.GenericSpecial;
             attack.attacker = base.gameObject;
             attack.inflictor = base.gameObject;
             attack.teamIndex = GetTeam();
-            attack.damage = BUFF * damageStat;
+            // Per-hit damage is Moonbreaker's coefficient times damageStat. It is fixed here, so
+            // stat changes during the move do not alter it.
+            attack.damage = Moonbreaker.damageCoefficient * damageStat;
             attack.procCoefficient = 1f;
             attack.hitEffectPrefab = MonsterHunterAssets.slashImpactEffect;
             attack.forceVector = Vector3.zero;

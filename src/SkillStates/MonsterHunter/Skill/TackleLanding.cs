@@ -92,10 +92,10 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Skill
             {
                 // The weight stays 0 for the first 0.5 seconds and then ramps to 1 at duration.
                 // Example: with duration 2, an age of 1.25 gives (1.25 − 0.5) / 1.5 = 0.5.
-                float num = Mathf.Clamp01(Util.Remap(base.age, 0.5f, duration, 0f, 1f));
-                this.modelAnimator.SetFloat(AnimationParameters.aimWeight, num);
-                this.modelAnimator.SetLayerWeight(this.modelAnimator.GetLayerIndex("AimPitch"), num);
-                this.modelAnimator.SetLayerWeight(this.modelAnimator.GetLayerIndex("AimYaw"), num);
+                float aimWeight = Mathf.Clamp01(Util.Remap(base.age, 0.5f, duration, 0f, 1f));
+                this.modelAnimator.SetFloat(AnimationParameters.aimWeight, aimWeight);
+                this.modelAnimator.SetLayerWeight(this.modelAnimator.GetLayerIndex("AimPitch"), aimWeight);
+                this.modelAnimator.SetLayerWeight(this.modelAnimator.GetLayerIndex("AimYaw"), aimWeight);
             }
         }
 
