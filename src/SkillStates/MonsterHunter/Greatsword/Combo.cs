@@ -312,11 +312,11 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
 
                 if (swingEffectInstance)
                 {
-                    ScaleParticleSystemDuration tmp = swingEffectInstance.GetComponent<ScaleParticleSystemDuration>();
+                    ScaleParticleSystemDuration particleDuration = swingEffectInstance.GetComponent<ScaleParticleSystemDuration>();
 
                     // Stretching the particle duration to 20 makes the swing effect look frozen
                     // during the pause; the end of the pause restores its initial duration.
-                    if (tmp) tmp.newDuration = 20f;
+                    if (particleDuration) particleDuration.newDuration = 20f;
                 }
             }
         }
@@ -396,9 +396,9 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
                 // The instance is parented to the muzzle and kept so the hit pause can rescale its
                 // particles. If the muzzle is missing, no effect spawns.
                 swingEffectInstance = Object.Instantiate(effectToSpawn, modelTransform);
-                ScaleParticleSystemDuration tmp = swingEffectInstance.GetComponent<ScaleParticleSystemDuration>();
+                ScaleParticleSystemDuration particleDuration = swingEffectInstance.GetComponent<ScaleParticleSystemDuration>();
 
-                if (tmp) tmp.newDuration = tmp.initialDuration;
+                if (particleDuration) particleDuration.newDuration = particleDuration.initialDuration;
             }
         }
 
@@ -457,9 +457,9 @@ namespace MonsterHunter.SkillStates.MonsterHunter.Greatsword
                 }
                 if (swingEffectInstance)
                 {
-                    ScaleParticleSystemDuration tmp = swingEffectInstance.GetComponent<ScaleParticleSystemDuration>();
+                    ScaleParticleSystemDuration particleDuration = swingEffectInstance.GetComponent<ScaleParticleSystemDuration>();
 
-                    if (tmp) tmp.newDuration = tmp.initialDuration;
+                    if (particleDuration) particleDuration.newDuration = particleDuration.initialDuration;
                 }
 
             }
